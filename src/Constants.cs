@@ -1,0 +1,29 @@
+using UnityEngine;
+
+namespace Solitaire
+{
+    public class Constants
+    {
+        /// <summary>
+        /// Card dimensions in the units the card layout uses.
+        /// </summary>
+        private static Vector2 cardSize = new Vector2(110, 168);
+        public static Vector2 CardSize { get { return cardSize; } }
+
+        /// <summary>
+        /// Times are in seconds. Speeds are per-frame or per-second factors for the card animation
+        /// code.
+        /// </summary>
+        private const float cardMoveTime = 0.35f;
+        public static float CardMoveTime { get { return cardMoveTime; } }
+
+        private const float cardMoveSpeed = 15f;
+        public static float CardMoveSpeed { get { return cardMoveSpeed; } }
+
+        private const float cardRotationTime = 0.25f;
+        public static float CardRotationTime { get { return cardRotationTime; } }
+
+        private const float cardRotationSpeed = 15f;
+        public static float CardRotationSpeed { get { return cardRotationSpeed; } }
+    }
+}
