@@ -23,7 +23,7 @@ namespace Solitaire
         {
             transform.localScale = Vector3.one;
 
-            if(CurrentCurrency.Type == CurrencyTypes.Golds)
+            if(CurrentCurrency.Type == CurrencyTypes.Coins)
             {
                 AudioController.Instance.PlaySound(AudioKey.CoinMove);
             }

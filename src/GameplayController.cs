@@ -762,7 +762,7 @@ namespace Solitaire
                 {
                     for (int j = 0; j < Game.Instance.LevelInWorldCount; j++)
                     {
-                        if (ProfilesController.Instance.CurrentProfile.StarsInLevels[j * (i + 1)] == 3)
+                        if (ProfilesController.Instance.CurrentProfile.StarsInLevels[i * Game.Instance.LevelInWorldCount + j] == 3)
                         {
                             tempCompletedLevels++;
                             tempStarsInCurrentWorld++;
@@ -1372,7 +1372,7 @@ namespace Solitaire
         {
             // Relies on RemoveEffect taking the effect out of this list. The loop ends only once
             // the list is empty.
-            while (Effects[CardEffects.Block].Count > 0)
+            while (Effects.ContainsKey(CardEffects.Block) && Effects[CardEffects.Block].Count > 0)
             {
                 Effects[CardEffects.Block][0].CardOwner.RemoveEffect(null, true);
             }
@@ -1491,6 +1491,8 @@ namespace Solitaire
                 {
                     if (Skills[i].Id == 2)
                     {
+                        Skills[i].ResetCooldownTime();
+
                         break;
                     }
                 }
@@ -1888,10 +1890,12 @@ namespace Solitaire
 
                 for (int i = 0; i < tempCardsList.Count; i++)
                 {
-                    tempCardsList[i].CardSelectionBorderObject.SetActive(false);
-                    tempCardsList[i].CardExtraSelectionBorderObject.SetActive(false);
+                    GameplayCard tempCard = tempCardsList[i];
 
-                    tempCardsList[i].RemoveEffect(() => { if (i < tempCardsList.Count) { tempCardsList[i].Rigibody.simulated = false; for (int j = 0; j < tempCardsList[i].TopLyingCards.Count; j++) { tempCardsList[i].TopLyingCards[j].BottomLyingCards.Remove(tempCardsList[i]); } for (int j = 0; j < tempCardsList[i].BottomLyingCards.Count; j++) { tempCardsList[i].BottomLyingCards[j].TopLyingCards.Remove(tempCardsList[i]); tempCardsList[i].BottomLyingCards[j].Check(true); } DestroyCard(tempCardsList[i]); } }, false);
+                    tempCard.CardSelectionBorderObject.SetActive(false);
+                    tempCard.CardExtraSelectionBorderObject.SetActive(false);
+
+                    tempCard.RemoveEffect(() => { tempCard.Rigibody.simulated = false; for (int j = 0; j < tempCard.TopLyingCards.Count; j++) { tempCard.TopLyingCards[j].BottomLyingCards.Remove(tempCard); } for (int j = 0; j < tempCard.BottomLyingCards.Count; j++) { tempCard.BottomLyingCards[j].TopLyingCards.Remove(tempCard); tempCard.BottomLyingCards[j].Check(true); } DestroyCard(tempCard); }, false);
                 }
             }
         }
@@ -2176,7 +2180,7 @@ namespace Solitaire
         {
             for (int i = 0; i < CardsOnThePlayingField.Count; i++)
             {
-                if (CardsOnThePlayingField[i].Effect != null)
+                if (CardsOnThePlayingField[i].TempEffect != null)
                 {
                     if ((int)CardsOnThePlayingField[i].TempEffect.Effect == value)
                     {
@@ -2229,7 +2233,7 @@ namespace Solitaire
         {
             for (int i = 0; i < CardsOnThePlayingField.Count; i++)
             {
-                if (CardsOnThePlayingField[i].Effect != null)
+                if (CardsOnThePlayingField[i].TempEffect != null)
                 {
                     if ((int)CardsOnThePlayingField[i].TempEffect.Effect == value)
                     {
@@ -2363,7 +2367,7 @@ namespace Solitaire
         {
             double temp = Math.Round(1 + (((float)MaxComboCollected - MiniMalComboSize) / 10), 1);
 
-            ComboMultiplierText.text = Math.Round(temp) + "." + (Math.Abs((temp - Math.Round(temp))) * 10).ToString();
+            ComboMultiplierText.text = Math.Truncate(temp) + "." + Math.Round(Math.Abs(temp - Math.Truncate(temp)) * 10).ToString();
         }
         /// <summary>
         /// Adds to every entry of that type, then refreshes all panel texts.

@@ -111,12 +111,12 @@ namespace Solitaire
                 TextAsset textAsset = Resources.Load<TextAsset>("Levels/" + (levelInWorldCount * i + Id).ToString());
                 StringReader reader = new StringReader(textAsset.ToString());
                 GameplayLevel deserialized = (GameplayLevel)serializer.Deserialize(reader);
+                if(!ResourcesIDInLevel.ContainsKey(i))
+                {
+                    ResourcesIDInLevel.Add(i, new List<int>());  
+                }
                 for(int i2 = 0; i2 < deserialized.ResourcesIDInLevel.Count; i2++)
                 {
-                    if(!ResourcesIDInLevel.ContainsKey(i))
-                    {
-                        ResourcesIDInLevel.Add(i, new List<int>());  
-                    }
                     ResourcesIDInLevel[i].Add(deserialized.ResourcesIDInLevel[i2]);
                 }
             }

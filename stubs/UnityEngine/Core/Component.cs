@@ -1,0 +1,28 @@
+// Stand-in for the Unity engine: UnityEngine.Component.
+using System;
+
+namespace UnityEngine
+{
+    public class Component : Object
+    {
+        [NonSerialized] internal GameObject owner;
+
+        public GameObject gameObject => owner;
+
+        public Transform transform => owner.transform;
+
+        public T GetComponent<T>() => owner.GetComponent<T>();
+
+        public Component GetComponent(Type type) => owner.GetComponent(type);
+
+        public T[] GetComponents<T>() => owner.GetComponents<T>();
+
+        public T GetComponentInChildren<T>(bool includeInactive = false) => owner.GetComponentInChildren<T>(includeInactive);
+
+        public T[] GetComponentsInChildren<T>(bool includeInactive = false) => owner.GetComponentsInChildren<T>(includeInactive);
+
+        public T GetComponentInParent<T>() => owner.GetComponentInParent<T>();
+
+        public void SendMessage(string methodName, object value = null) => owner.SendMessage(methodName, value);
+    }
+}

@@ -1,0 +1,35 @@
+using UnityEngine;
+using Xunit;
+
+namespace Solitaire.Tests
+{
+    public class BootTests
+    {
+        [Fact]
+        public void BootReadsGameXmlLocalizesTheWindowAndReachesTitle()
+        {
+            Engine.Fresh();
+            Engine.Boot();
+
+            Assert.Equal("en", Game.Instance.Language);
+            Assert.Equal("Solitaire", Example.Program.WindowTitle());
+            Assert.Equal(Scenes.Title, ScenesController.GetActiveSceneName());
+            Assert.Equal(AudioKey.TitleTrack, AudioController.Instance.CurrentTrack.Key);
+        }
+
+        [Fact]
+        public void AutoLocalizationPicksTheSystemLanguageAndFallsBackToEnglishStrings()
+        {
+            Engine.Fresh();
+            string data = System.IO.Path.Combine(EngineHost.PersistentDataPath, "Data");
+            System.IO.Directory.CreateDirectory(data + "/Resources");
+            System.IO.File.WriteAllText(data + "/Resources/Game.xml", "<Game autoLocalization=\"true\" language=\"en\" />");
+            EngineHost.DataPath = data;
+            EngineHost.SystemLanguage = SystemLanguage.German;
+            Engine.Boot();
+
+            Assert.Equal("de", Game.Instance.Language);
+            Assert.Equal("Player", Localizator.GetText("profile_default_name"));
+        }
+    }
+}
