@@ -249,6 +249,9 @@ namespace Solitaire
         {
             if (!Loading)
             {
+                // Update schedules Activate every frame of the last wait; the extra calls left
+                // from the previous load must not cut this one short.
+                CancelInvoke("Activate");
                 Loading = true;
 
                 LoadingObject.SetActive(true);

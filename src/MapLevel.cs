@@ -38,7 +38,7 @@ namespace Solitaire
         public void Initialize()
         {
             // Global 1-based level, e.g. world 1 and Id 3 with 40 per world gives 43.
-            int id = (Game.Instance.LastChoosedWorld * Game.Instance.LevelInWorldCount) + Id;
+            int id = (Mathf.Max(Game.Instance.LastChoosedWorld, 0) * Game.Instance.LevelInWorldCount) + Id;
             Available = ProfilesController.Instance.CurrentProfile.MaximumAvailableLevel >= id;
             LevelButton.enabled = Available;
             // Stars are hidden first because the same buttons are reused across worlds.
