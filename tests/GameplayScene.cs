@@ -170,7 +170,7 @@ namespace Solitaire.Tests
             }
             if (TrophiesWindowsController.Instance == null)
             {
-                MinigameScene.Trophies();
+                TrophiesScene.Windows();
             }
             foreach (GameObject r in new[] { tutorial, dialogs, canvas, cards, root })
             {

@@ -165,17 +165,6 @@ namespace Solitaire.Tests
             root.SetActive(true);
         }
 
-        /// <summary>The persistent trophy pop-up that earned trophies show in.</summary>
-        public static void Trophies()
-        {
-            GameObject root = Object("TrophiesWindowsController", null, false);
-            GameObject window = Object("Trophy Window", root, false);
-            Trophy trophy = Add<Trophy>(window, "mainImage", Add<Image>(Object("Image", window)), "lockImageObject", Object("Lock", window),
-                "nameText", Add<TextMeshProUGUI>(Object("Name", window)), "discriptionText", Add<TextMeshProUGUI>(Object("Description", window)));
-            Add<TrophiesWindowsController>(root, "trophyWindow", Add<TrophyWindow>(window, "trophy", trophy, "animator", Add<Animator>(window)));
-            root.SetActive(true);
-        }
-
         /// <summary>The Cheats object with its map, gameplay and minigame debug windows and the joker store item; opens 3 levels on Keypad5.</summary>
         public static Cheats Cheats()
         {

@@ -19,7 +19,7 @@ namespace Solitaire.Tests
             EngineHost.AddSceneBuilder(Scenes.Title, BuildTitle);
             EngineHost.AddSceneBuilder(Scenes.Minigame, Build);
             Engine.Boot("Tester");
-            Trophies();
+            TrophiesScene.Windows();
         }
 
         static void StartMinigame(int background)
@@ -272,7 +272,7 @@ namespace Solitaire.Tests
         public void CheatsWithTheirFileAboveTheDataFinishTheGameplayLevelAndBuyAJoker()
         {
             GameplayController gc = GameplayScene.Start(1);
-            Trophies();
+            TrophiesScene.Windows();
             EngineHost.DataPath = Directory.CreateDirectory(EngineHost.PersistentDataPath + "/Data").FullName;
             File.WriteAllText(EngineHost.PersistentDataPath + "/Cheats", "");
             MinigameScene.Cheats();

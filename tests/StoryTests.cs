@@ -15,7 +15,7 @@ namespace Solitaire.Tests
         {
             Engine.Fresh();
             Engine.Boot("Tester");
-            MinigameScene.Trophies();
+            TrophiesScene.Windows();
             StoryScene.Log.Clear();
             EngineHost.AddSceneBuilder(scene, builder);
             Engine.Load(scene);
