@@ -17,8 +17,8 @@ namespace Solitaire
         Eight,
         Nine,
         Ten,
-        Jack = 11,
-        Queen = 12,
-        King = 13
+        Jack,
+        Queen,
+        King
     }
 }

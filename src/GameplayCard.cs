@@ -6,12 +6,9 @@ using UnityEngine.Events;
 namespace Solitaire
 {
     /// <summary>
-    /// One card of a level (GameplayController.CardPrefab). The prefab's root holds this, an
-    /// Animator, a BoxCollider2D trigger of the card's size and a Rigidbody2D; wired fields: the
-    /// MainElementsObject child (turned 180 degrees about y when face down) with the face and
-    /// shirt SpriteRenderers, the two selection border children and the arrow child. An inactive
-    /// child with a GameplayCardEffect shows the card's effect. A click is the player's move, and
-    /// the cards lying on it are learnt from trigger contacts with the other field cards.
+    /// One card of a level (GameplayController.CardPrefab, with an Animator, a BoxCollider2D trigger,
+    /// a Rigidbody2D and an inactive GameplayCardEffect child). A click is the player's move; the
+    /// cards lying on it are learnt from trigger contacts with the other field cards.
     /// </summary>
     public class GameplayCard : MonoBehaviour
     {
@@ -106,11 +103,8 @@ namespace Solitaire
             Animator = GetComponent<Animator>();
         }
         /// <summary>
-        /// The player's move; each one first stores the undo step. While the UI blocker is up
-        /// nothing answers, and while a window or a tutorial page is open only force-clickable
-        /// cards do. In destroy mode a field card is shot down; otherwise a deck card draws the top
-        /// of the deck, and a playable card that is face up, uncovered, may follow the current card
-        /// and is not held by its effect is taken, its effect ending.
+        /// The player's move, stored first for undo. Nothing answers under the UI blocker, and only
+        /// force-clickable cards do while a window or a tutorial page is open.
         /// </summary>
         private void OnMouseDown()
         {
@@ -227,7 +221,7 @@ namespace Solitaire
         {
             MoveForTimeWithDelay(targetLocalPosition, time, 0, stopCurrentMove, onFinish);
         }
-        public void MoveForTimeWithDelay(Vector3 targetLocalPosition, float time, float delay, bool stopCurrentMove, UnityAction onFinish = null)
+        public void MoveForTimeWithDelay(Vector3 targetLocalPosition, float time, float delay, bool stopCurrentMove, UnityAction onFinish)
         {
             if (stopCurrentMove)
             {

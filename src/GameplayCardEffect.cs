@@ -61,9 +61,8 @@ namespace Solitaire
             ExtraImagesObjects[index].SetActive(value);
         }
         /// <summary>
-        /// One step of the count. The stamps are lifted by the controller at 0. AddingCard then puts
-        /// a card on top of the deck and RemovingCard takes the top deck card away; both start
-        /// counting again.
+        /// One step of the count (the controller lifts stamps at 0). At 0 AddingCard adds a card to
+        /// the deck and RemovingCard takes its top card away; both count again.
         /// </summary>
         public void DecreaseParameter()
         {

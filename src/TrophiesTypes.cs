@@ -6,16 +6,16 @@ namespace Solitaire
     public enum TrophiesTypes
     {
         TrophiesType1 = 1,
-        TrophiesType2 = 2,
-        TrophiesType3 = 3,
-        TrophiesType4 = 4,
-        TrophiesType5 = 5,
-        TrophiesType6 = 6,
-        TrophiesType7 = 7,
-        TrophiesType8 = 8,
-        TrophiesType9 = 9,
-        TrophiesType10 = 10,
-        TrophiesType11 = 11,
-        TrophiesType12 = 12
+        TrophiesType2,
+        TrophiesType3,
+        TrophiesType4,
+        TrophiesType5,
+        TrophiesType6,
+        TrophiesType7,
+        TrophiesType8,
+        TrophiesType9,
+        TrophiesType10,
+        TrophiesType11,
+        TrophiesType12
     }
 }

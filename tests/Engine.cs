@@ -2,6 +2,8 @@ using System;
 using System.IO;
 using Solitaire.Example;
 using UnityEngine;
+using UnityEngine.Events;
+using UnityEngine.SceneManagement;
 using Xunit;
 
 [assembly: CollectionBehavior(DisableTestParallelization = true)]
@@ -51,12 +53,16 @@ namespace Solitaire.Tests
         }
 
         /// <summary>
-        /// Loads a scene as the game does, through the loading screen, and waits until it is active.
+        /// Loads (or reloads) a scene as the game does, through the loading screen, and waits until it has loaded.
         /// </summary>
         public static void Load(string scene)
         {
+            bool loaded = false;
+            UnityAction<Scene, LoadSceneMode> done = (s, mode) => loaded = s.name == scene;
+            SceneManager.sceneLoaded += done;
             ScenesController.LoadSceneAsync(scene);
-            StepUntil(() => ScenesController.GetActiveSceneName() == scene);
+            StepUntil(() => loaded);
+            SceneManager.sceneLoaded -= done;
             EngineHost.Step();
         }
     }

@@ -18,10 +18,14 @@ namespace Solitaire.Tests
             GameplayController gc = Play(3, 10, p => { p.SkillsEmerged.ForEach(s => s.Achieved = true); p.GetItemStateWithId(1).Achieved = true; });
             Profile p = ProfilesController.Instance.CurrentProfile;
             GameplayCard blocked = gc.CardsOnThePlayingField[0];
+            int coins = gc.Currencies[0].Quantity;
 
+            // Skill 4 unlocks the blocked card and removes three random cards, 5 coins each.
             Use(4);
             Assert.Null(blocked.Effect);
             Assert.False(gc.Effects.ContainsKey(CardEffects.Block));
+            Assert.Equal(3, gc.CardsOnThePlayingField.Count);
+            Assert.Equal(coins + 15, gc.Currencies[0].Quantity);
             gc.UnlockAllBlockedCards(); // no blocked card left: nothing to do
             Assert.Equal(3, Skill(4).CurrentCooldownTime);
             Assert.Equal(3, p.GetCurrentSkillCooldonwTimeWithId(4));
@@ -40,9 +44,9 @@ namespace Solitaire.Tests
             GameplayCard next = gc.CardsOnThePlayingField.First(c => c.IsActive && gc.CanBeCollected(c));
             Click(next);
             Assert.Contains(next, gc.CardsInCollection);
-            Assert.Equal(new[] { 0, 0, 2, 0, 0 }, gc.Skills.Select(s => s.CurrentCooldownTime));
+            Assert.Equal(new[] { 0, 0, 2, 0 }, gc.Skills.Select(s => s.CurrentCooldownTime));
             // The owned item 1 refills two charges; skill 4 gets one.
-            Assert.Equal(new[] { 2, 1, 0, 1 }, p.CurrentSkillsCount.Take(4));
+            Assert.Equal(new[] { 2, 1, 0, 1 }, p.CurrentSkillsCount);
             Use(1);
             Assert.True(Skill(1).Animator.GetCurrentAnimatorStateInfo(0).IsName("Using With Extra"));
             Assert.Equal(1, p.GetCurrentSkillCountWithId(1));
@@ -60,7 +64,7 @@ namespace Solitaire.Tests
             Assert.Equal(0, Skill(2).CurrentCooldownTime);
 
             Use(2);
-            int coins = gc.Currencies[0].Quantity;
+            coins = gc.Currencies[0].Quantity;
             int combo = gc.ComboCollected;
             GameplayCard target = gc.CardsOnThePlayingField.First(c => c.IsActive);
             Click(target);
@@ -70,12 +74,6 @@ namespace Solitaire.Tests
             Assert.Equal(coins + 5, gc.Currencies[0].Quantity);
             Assert.Equal(combo, gc.ComboCollected);
             Assert.False(gc.DestroyEffectAvailable);
-
-            int left = gc.CardsOnThePlayingField.Count;
-            Use(5);
-            EngineHost.Steps(3);
-            Assert.Equal(left - 3, gc.CardsOnThePlayingField.Count);
-            Assert.Equal(coins + 20, gc.Currencies[0].Quantity);
         }
 
         [Fact]
@@ -286,10 +284,7 @@ namespace Solitaire.Tests
             Engine.StepUntil(() => ScenesController.GetActiveSceneName() == Scenes.Map);
         }
 
-        /// <summary>
-        /// Level N with levels up to `opened` open, and the profile entries of skill 5 (the scene has five skills,
-        /// Game counts four).
-        /// </summary>
+        /// <summary>Level N with levels up to `opened` open.</summary>
         static GameplayController Play(int level, int opened, Action<Profile> setup = null) => GameplayScene.Start(level, p =>
         {
             p.MaximumAvailableLevel = opened;
@@ -297,10 +292,6 @@ namespace Solitaire.Tests
             {
                 p.StarsInLevels.Add(0);
             }
-            p.SkillsEmerged.Add(new AchievedObject(5, false));
-            p.CurrentSkillsCount.Add(1);
-            p.CurrentSkillsCooldonwTime.Add(0);
-            p.Items.Add(new AchievedObject(5, false));
             setup?.Invoke(p);
         });
 

@@ -12,7 +12,7 @@ namespace Solitaire.Tests
 {
     /// <summary>
     /// The Gameplay scene as the scene holds it: the card prefab, the cards' parent, the HUD with the coin
-    /// and resource panels, skills 1..5, the combo, pause, finish and store windows, DialogsController
+    /// and resource panels, skills 1..4, the combo, pause, finish and store windows, DialogsController
     /// (its closing event loads the level), TutorialController with no page, and GameplayController,
     /// activated last. Field cards lie around the origin; the deck, the pile and the wild deck lie below.
     /// </summary>
@@ -98,14 +98,18 @@ namespace Solitaire.Tests
             // The flying "end combo" lands on the multiplier and shows the new value.
             EngineHost.Wire(endComboMoving.DefaultFinishMoveEvent, gc.ResetComboMultiplier);
 
-            // A profile holds Game.SkillsCount (4) skills: skill 5 wants a fifth entry once it has emerged.
+            // Skill 4's using event has two listeners: it unlocks the blocked cards and removes three random ones.
             List<GameplaySkill> skills = new List<GameplaySkill>();
-            UnityAction[] actions = { gc.ShuffleAllCards, gc.EnableDestroyEffect, gc.SetLastCardInDeckToAvailableCard, gc.UnlockAllBlockedCards, () => gc.RemoveRandomCards(3) };
+            UnityAction[][] actions = { new UnityAction[] { gc.ShuffleAllCards }, new UnityAction[] { gc.EnableDestroyEffect },
+                new UnityAction[] { gc.SetLastCardInDeckToAvailableCard }, new UnityAction[] { gc.UnlockAllBlockedCards, () => gc.RemoveRandomCards(3) } };
             for (int id = 1; id <= actions.Length; id++)
             {
                 GameObject skillObject = Object("Skill " + id, hud, false);
                 CustomEvent usingEvent = new CustomEvent { Name = "Using", MainEvent = new UnityEvent() };
-                EngineHost.Wire(usingEvent.MainEvent, actions[id - 1]);
+                foreach (UnityAction action in actions[id - 1])
+                {
+                    EngineHost.Wire(usingEvent.MainEvent, action);
+                }
                 skills.Add(Add<GameplaySkill>(skillObject, "id", id, "levelForEmerged", id + 1, "baseCooldownTime", 3, "animator", Add<Animator>(skillObject),
                     "mainSpriteRenderer", Add<SpriteRenderer>(Object("Main", skillObject)), "cooldownImage", Add<Image>(Object("Cooldown", skillObject)),
                     "requestUsingEvent", new CustomEvent { Name = "Request", MainEvent = new UnityEvent() }, "usingEvent", usingEvent));
@@ -199,7 +203,7 @@ namespace Solitaire.Tests
         {
             string[] names = { "Level Loaded", "Cards Handed Out", "Card Collected", "Wild Card Collected", "Resource Collected", "Destroy Card", "Start Combo", "End Combo",
                 "No Moves Available", "Level Complete", "Remove Cards State From Buffer" };
-            return names.Concat(Enumerable.Range(1, 5).Select(id => "Skill " + id + " Achieved")).Select(n => new GameplayEvent { Name = n, IsRepeatable = true }).ToList();
+            return names.Concat(Enumerable.Range(1, 4).Select(id => "Skill " + id + " Achieved")).Select(n => new GameplayEvent { Name = n, IsRepeatable = true }).ToList();
         }
 
         static CurrencyPanel Panel(string name, GameObject parent, bool active)

@@ -31,11 +31,6 @@ namespace UnityEngine
                 float played = paused ? pausedTime : Time.time - startTime;
                 return played < clip.length ? Mathf.Max(played, 0f) : 0f;
             }
-            set
-            {
-                startTime = Time.time - value;
-                pausedTime = value;
-            }
         }
 
         public void Play()

@@ -3,8 +3,6 @@ namespace UnityEngine
 {
     public class Renderer : Component
     {
-        [field: SerializeField] public bool enabled { get; set; } = true;
-
         [field: SerializeField] public int sortingOrder { get; set; }
 
         [field: SerializeField] public string sortingLayerName { get; set; } = "Default";

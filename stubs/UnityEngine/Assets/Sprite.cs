@@ -11,9 +11,6 @@ namespace UnityEngine
 
         public Rect rect { get; private set; }
 
-        /// <summary>The pivot in pixels from the rect's bottom-left corner, as Unity gives it.</summary>
-        public Vector2 pivot { get; private set; }
-
         public float pixelsPerUnit { get; private set; }
 
         public static Sprite Create(Texture2D texture, Rect rect, Vector2 pivot, float pixelsPerUnit)
@@ -22,7 +19,6 @@ namespace UnityEngine
             {
                 texture = texture,
                 rect = rect,
-                pivot = new Vector2(pivot.x * rect.width, pivot.y * rect.height),
                 pixelsPerUnit = pixelsPerUnit
             };
         }

@@ -6,7 +6,5 @@ namespace UnityEngine
         [field: SerializeField] public Sprite sprite { get; set; }
 
         [field: SerializeField] public Vector2 size { get; set; }
-
-        [field: SerializeField] public Color color { get; set; } = Color.white;
     }
 }

@@ -7,7 +7,6 @@ namespace UnityEngine
     {
         public WWW(string url)
         {
-            this.url = url;
             string path = url.StartsWith("file://") ? url.Substring(7) : url;
             while (path.StartsWith("//"))
             {
@@ -17,19 +16,9 @@ namespace UnityEngine
             {
                 bytes = File.ReadAllBytes(path);
             }
-            else
-            {
-                error = "Cannot connect to destination host";
-            }
         }
 
-        public string url { get; }
-
         public byte[] bytes { get; }
-
-        public string error { get; }
-
-        public bool isDone => true;
 
         /// <summary>A new texture each time; its size is read from the PNG header, else 0 x 0.</summary>
         public Texture2D texture

@@ -13,10 +13,6 @@ namespace UnityEngine
         [NonSerialized] internal int sceneHandle;
 
         /// <summary>Active, in the active scene.</summary>
-        public GameObject() : this("New Game Object")
-        {
-        }
-
         public GameObject(string name) : this(name, typeof(Transform), false)
         {
         }
@@ -68,9 +64,9 @@ namespace UnityEngine
         {
             foreach (RequireComponent r in componentType.GetCustomAttributes(typeof(RequireComponent), true))
             {
-                foreach (Type t in new[] { r.m_Type0, r.m_Type1, r.m_Type2 }.Where(t => t != null && GetComponent(t) == null))
+                if (GetComponent(r.m_Type0) == null)
                 {
-                    AddComponent(t);
+                    AddComponent(r.m_Type0);
                 }
             }
             Component c = (Component)Activator.CreateInstance(componentType, true);
@@ -96,8 +92,6 @@ namespace UnityEngine
 
         /// <summary>By the component's class name.</summary>
         public Component GetComponent(string type) => components.FirstOrDefault(c => c.GetType().Name == type);
-
-        public T[] GetComponents<T>() => components.OfType<T>().ToArray();
 
         public T GetComponentInChildren<T>(bool includeInactive = false) => GetComponentsInChildren<T>(includeInactive).FirstOrDefault();
 

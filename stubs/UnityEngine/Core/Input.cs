@@ -5,8 +5,6 @@ namespace UnityEngine
     {
         public static Vector3 mousePosition => EngineHost.MousePosition;
 
-        public static bool GetKey(KeyCode key) => EngineHost.keysHeld.Contains(key);
-
         public static bool GetKeyDown(KeyCode key) => EngineHost.keysDown.Contains(key);
 
         public static bool GetMouseButton(int button) => EngineHost.mouseHeld.Contains(button);

@@ -10,8 +10,6 @@ namespace UnityEngine
         /// <summary>max is exclusive; min when max equals it.</summary>
         public static int Range(int min, int max) => min < max ? generator.Next(min, max) : min;
 
-        public static float Range(float min, float max) => min + (float)generator.NextDouble() * (max - min);
-
         public static int RandomRange(int min, int max) => Range(min, max);
     }
 }

@@ -16,10 +16,10 @@ namespace UnityEngine
         /// <summary>
         /// Clones a GameObject (or a component's GameObject) with its children and components. Every field is copied;
         /// lists, arrays, [Serializable] classes and UnityEvents are copied deep; references into the hierarchy point at the
-        /// clones; other objects a field holds (dictionaries, coroutines, delegates) are not copied. The clone goes under
-        /// parent or into the active scene, then gets Awake/OnEnable if active in the hierarchy.
+        /// clones; other objects a field holds (dictionaries, coroutines, delegates) are not copied. The clone goes into
+        /// the active scene, then gets Awake/OnEnable if active in the hierarchy.
         /// </summary>
-        internal static Object Instantiate(Object original, Transform parent, bool place, Vector3 position, Quaternion rotation)
+        internal static Object Instantiate(Object original)
         {
             GameObject source = original as GameObject ?? (original as Component)?.gameObject;
             if (source is null)
@@ -35,16 +35,6 @@ namespace UnityEngine
                 CopyFields(pair.Key, pair.Value, map);
             }
             clone.name = source.name + "(Clone)";
-            if (parent is not null)
-            {
-                parent.Attach(clone.transform);
-                clone.SetScene(parent.gameObject.sceneHandle, parent.gameObject.asset);
-            }
-            if (place)
-            {
-                clone.transform.position = position;
-                clone.transform.rotation = rotation;
-            }
             clone.ActiveChanged(false);
             return (Object)map[original];
         }

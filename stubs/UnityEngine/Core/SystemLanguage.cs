@@ -11,7 +11,6 @@ namespace UnityEngine
         Italian = 21,
         Portuguese = 28,
         Russian = 30,
-        Spanish = 34,
-        Unknown = 42
+        Spanish = 34
     }
 }

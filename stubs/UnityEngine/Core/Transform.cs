@@ -61,15 +61,9 @@ namespace UnityEngine
 
         public Vector3 lossyScale => parentTransform is null ? m_LocalScale : Scale(parentTransform.lossyScale, m_LocalScale);
 
-        public Transform parent
-        {
-            get => parentTransform;
-            set => SetParent(value);
-        }
+        public Transform parent => parentTransform;
 
         public int childCount => children.Count;
-
-        public Transform GetChild(int index) => children[index];
 
         public Vector3 TransformPoint(Vector3 position)
         {

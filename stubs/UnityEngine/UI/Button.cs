@@ -14,10 +14,10 @@ namespace UnityEngine.UI
 
         [field: SerializeField] public ButtonClickedEvent onClick { get; set; } = new ButtonClickedEvent();
 
-        /// <summary>A left click on an interactable button invokes onClick.</summary>
+        /// <summary>A click on an interactable, active and enabled button invokes onClick.</summary>
         public virtual void OnPointerClick(PointerEventData eventData)
         {
-            if (eventData.button == PointerEventData.InputButton.Left && IsInteractable())
+            if (interactable && isActiveAndEnabled)
             {
                 onClick.Invoke();
             }

@@ -38,11 +38,5 @@ namespace UnityEngine.UI
             get => m_NormalizedPosition.y;
             set => normalizedPosition = new Vector2(m_NormalizedPosition.x, value);
         }
-
-        public float horizontalNormalizedPosition
-        {
-            get => m_NormalizedPosition.x;
-            set => normalizedPosition = new Vector2(value, m_NormalizedPosition.y);
-        }
     }
 }

@@ -30,15 +30,10 @@ namespace UnityEngine.UI
             }
         }
 
-        public void SetIsOnWithoutNotify(bool value)
-        {
-            m_IsOn = value;
-        }
-
-        /// <summary>A left click on an interactable toggle flips isOn.</summary>
+        /// <summary>A click on an interactable, active and enabled toggle flips isOn.</summary>
         public virtual void OnPointerClick(PointerEventData eventData)
         {
-            if (eventData.button == PointerEventData.InputButton.Left && IsInteractable())
+            if (interactable && isActiveAndEnabled)
             {
                 isOn = !isOn;
             }

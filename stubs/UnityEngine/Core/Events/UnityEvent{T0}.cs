@@ -6,10 +6,6 @@ namespace UnityEngine.Events
     [Serializable]
     public class UnityEvent<T0> : UnityEventBase
     {
-        public void AddListener(UnityAction<T0> call) => runtime.Add(call);
-
-        public void RemoveListener(UnityAction<T0> call) => runtime.RemoveAll(d => d.Equals(call));
-
         public void Invoke(T0 arg0)
         {
             foreach (UnityAction<T0> call in Calls<UnityAction<T0>>())

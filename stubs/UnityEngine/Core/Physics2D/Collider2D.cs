@@ -9,14 +9,6 @@ namespace UnityEngine
     {
         internal static readonly List<(Collider2D a, Collider2D b)> contacts = new List<(Collider2D, Collider2D)>();
 
-        [SerializeField] private Vector2 m_Offset;
-
-        public Vector2 offset
-        {
-            get => m_Offset;
-            set => m_Offset = value;
-        }
-
         /// <summary>The local box: a unit box unless the shape says otherwise.</summary>
         internal virtual Vector2 LocalSize => Vector2.one;
 
@@ -82,7 +74,7 @@ namespace UnityEngine
 
         private void Box(out Vector2 min, out Vector2 max)
         {
-            Vector2 center = transform.TransformPoint(m_Offset);
+            Vector2 center = transform.position;
             Vector3 scale = transform.lossyScale;
             Vector2 half = new Vector2(Math.Abs(LocalSize.x * scale.x), Math.Abs(LocalSize.y * scale.y)) * 0.5f;
             min = center - half;

@@ -1,4 +1,4 @@
-// Stand-in for the Unity engine: TextMeshPro's TMPro.TMP_InputField (no typing; text and focus are kept).
+// Stand-in for the Unity engine: TextMeshPro's TMPro.TMP_InputField (no typing; the text is kept).
 using System;
 using UnityEngine;
 using UnityEngine.Events;
@@ -17,8 +17,6 @@ namespace TMPro
 
         [field: SerializeField] public OnChangeEvent onValueChanged { get; set; } = new OnChangeEvent();
 
-        public bool isFocused { get; private set; }
-
         /// <summary>Setting a different text raises onValueChanged.</summary>
         public string text
         {
@@ -36,12 +34,6 @@ namespace TMPro
 
         public void ActivateInputField()
         {
-            isFocused = true;
-        }
-
-        public void DeactivateInputField()
-        {
-            isFocused = false;
         }
     }
 }
