@@ -31,5 +31,19 @@ namespace Solitaire.Tests
             Assert.Equal("de", Game.Instance.Language);
             Assert.Equal("Player", Localizator.GetText("profile_default_name"));
         }
+
+        [Fact]
+        public void WithoutLooseFilesAndWithACorruptProfileFileTheBootUsesTheBuiltInDataAndAsksForAProfile()
+        {
+            string folder = Engine.Fresh();
+            EngineHost.DataPath = folder;
+            System.IO.File.WriteAllText(folder + "/Profiles", "{ not json");
+            Engine.Boot();
+
+            Assert.Equal("en", Game.Instance.Language);
+            Assert.Equal("Solitaire", Example.Program.WindowTitle());
+            Assert.Empty(ProfilesController.Instance.ProfilesData.Profiles);
+            Assert.True(ProfilesController.Instance.CreateProfileWindowObject.activeSelf);
+        }
     }
 }

@@ -1,5 +1,6 @@
 using System;
 using System.IO;
+using System.Runtime.Serialization.Json;
 using Solitaire.Example;
 using UnityEngine;
 using UnityEngine.Events;
@@ -42,6 +43,19 @@ namespace Solitaire.Tests
                 ProfilesController.Instance.EnableCreateProfileWindow(false);
             }
         }
+
+        /// <summary>
+        /// The profiles as the last save wrote them to the profile file.
+        /// </summary>
+        public static ProfilesData SavedProfiles()
+        {
+            using (FileStream stream = File.OpenRead(Path.Combine(EngineHost.PersistentDataPath, "Profiles")))
+            {
+                return (ProfilesData)new DataContractJsonSerializer(typeof(ProfilesData)).ReadObject(stream);
+            }
+        }
+
+        public static Profile SavedProfile() => SavedProfiles().GetProfile(ProfilesController.Instance.CurrentProfile.Name);
 
         public static void StepUntil(Func<bool> done, int frames = 2000)
         {

@@ -148,7 +148,7 @@ namespace Solitaire.Tests
             // 7 cards taken and 11 left in the deck, 5 coins each, times 1 + (7 - 3) / 10.
             Assert.Equal(126, gc.Currencies[0].Quantity);
             Assert.All(gc.StarsObjects, s => Assert.True(s.activeSelf));
-            foreach (Profile p in new[] { ProfilesController.Instance.CurrentProfile, SavedProfile() })
+            foreach (Profile p in new[] { ProfilesController.Instance.CurrentProfile, Engine.SavedProfile() })
             {
                 Assert.Equal(new[] { 126, 3, 2 }, new[] { 0, 1, 2 }.Select(i => p.GetCurrency((CurrencyTypes)i).Quantity));
                 Assert.Equal(3, p.StarsInLevels[12]);
@@ -267,7 +267,7 @@ namespace Solitaire.Tests
             Assert.Equal(audio.CurrentSound.Volume * 0.3f, audio.CurrentSound.Source.volume, 4);
             Assert.True(Screen.fullScreen && gc.FullscreenToggle.isOn);
             Assert.Null(EngineHost.CursorTexture);
-            Profile saved = SavedProfile();
+            Profile saved = Engine.SavedProfile();
             Assert.Equal((2, 3, 0.2f, 0.3f, true, false), (saved.SelectedShirtIndex, saved.SelectedSuitIndex, saved.MusicVolumeValue, saved.SoundVolumeValue, saved.IsFullScreenEnable, saved.IsCursorEnable));
 
             Button("Store").onClick.Invoke();

@@ -56,15 +56,6 @@ namespace Solitaire.Tests
             EngineHost.StepSeconds(1.5f);
         }
 
-        /// <summary>The current profile as the last save wrote it.</summary>
-        public static Profile SavedProfile()
-        {
-            using (System.IO.FileStream stream = System.IO.File.OpenRead(Application.persistentDataPath + "/Profiles"))
-            {
-                return ((ProfilesData)new System.Runtime.Serialization.Json.DataContractJsonSerializer(typeof(ProfilesData)).ReadObject(stream)).GetProfile(ProfilesController.Instance.CurrentProfile.Name);
-            }
-        }
-
         public static bool Fired(string gameplayEvent) => Controller.GetEventWithName(gameplayEvent).IsTriggered;
 
         public static void Build()

@@ -124,8 +124,8 @@ namespace Solitaire.Tests
             Assert.DoesNotContain(wild, gc.CardsInCollection);
             Assert.Equal((gc.CollectedWildCardPosition.x, gc.CollectedWildCardPosition.y), (wild.transform.localPosition.x, wild.transform.localPosition.y));
             Assert.True(Fired("Wild Card Collected"));
-            Assert.Single(SavedProfile().CollectedWildCards);
-            Assert.Equal(1, SavedProfile().GetCollectedWildCardsInLevelsCount(2));
+            Assert.Single(Engine.SavedProfile().CollectedWildCards);
+            Assert.Equal(1, Engine.SavedProfile().GetCollectedWildCardsInLevelsCount(2));
 
             gc = Load(3);
             wild = Assert.Single(gc.CardsInWildDeck);
@@ -133,7 +133,7 @@ namespace Solitaire.Tests
             Click(wild);
             Assert.Same(wild, gc.CardsInCollection.Last());
             Assert.Empty(gc.CardsInWildDeck);
-            Assert.Empty(SavedProfile().CollectedWildCards);
+            Assert.Empty(Engine.SavedProfile().CollectedWildCards);
             GameplayCard any = gc.CardsOnThePlayingField[1];
             any.Value = CardValues.Seven;
             Click(any);

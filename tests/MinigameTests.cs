@@ -29,8 +29,6 @@ namespace Solitaire.Tests
             Engine.Load(Scenes.Minigame);
         }
 
-        static Profile Saved() => GameplayScene.SavedProfile();
-
         static void Click(string button) => Buttons[button].onClick.Invoke();
 
         static void ClickLabel(int side, int i) => (side == 0 ? MinigameController.Instance.LeftLabelTriggers : MinigameController.Instance.RightLabelTriggers)[i].SendMessage("OnMouseDown");
@@ -113,8 +111,8 @@ namespace Solitaire.Tests
             Engine.StepUntil(() => controller.FanfarObject.activeSelf);
             Assert.Equal("3/3", controller.CounterNumberOfDiffFound.text);
             Assert.True(AudioController.Instance.Sounds.First(s => s.Key == AudioKey.LevelComplete).Source.isPlaying);
-            Assert.Equal(new[] { 2 }, Saved().MiniGamesComplite);
-            Assert.True(Saved().GetTrophy(TrophiesTypes.TrophiesType2).Achieved);
+            Assert.Equal(new[] { 2 }, Engine.SavedProfile().MiniGamesComplite);
+            Assert.True(Engine.SavedProfile().GetTrophy(TrophiesTypes.TrophiesType2).Achieved);
             Assert.True(WinText.activeSelf);
             Assert.False(ContinueButton.activeSelf);
             EngineHost.StepSeconds(0.9f);
@@ -170,7 +168,7 @@ namespace Solitaire.Tests
             Assert.Equal(new[] { false, false, true }, controller.ShirtsBorderObjects.Select(o => o.activeSelf));
             Assert.True(Screen.fullScreen);
             Assert.Equal(CursorMode.Auto, EngineHost.CursorMode);
-            Profile saved = Saved();
+            Profile saved = Engine.SavedProfile();
             Assert.Equal((3, 2, 0.25f, 0.75f, true, false), (saved.SelectedShirtIndex, saved.SelectedSuitIndex, saved.MusicVolumeValue, saved.SoundVolumeValue, saved.IsFullScreenEnable, saved.IsCursorEnable));
             Click("Close Pause");
             Assert.False(controller.PauseWindowObject.activeSelf);
@@ -237,9 +235,9 @@ namespace Solitaire.Tests
             MinigameScene.Cheats();
 
             Press(KeyCode.KeypadPlus);
-            Assert.All(Saved().Currencies, c => Assert.Equal(100000, c.Quantity));
+            Assert.All(Engine.SavedProfile().Currencies, c => Assert.Equal(100000, c.Quantity));
             Press(KeyCode.KeypadPeriod);
-            Assert.All(Saved().TrophiesData, t => Assert.True(t.Achieved));
+            Assert.All(Engine.SavedProfile().TrophiesData, t => Assert.True(t.Achieved));
 
             Engine.Load(Scenes.Map);
             Press(KeyCode.F1);
@@ -250,7 +248,7 @@ namespace Solitaire.Tests
             Assert.Equal(5, Profile.MaximumAvailableLevel);
             Assert.Equal(new[] { 3, 3, 3, 3, 0 }, Profile.StarsInLevels);
             Press(KeyCode.Keypad0);
-            Assert.Equal(200, Saved().MaximumAvailableLevel);
+            Assert.Equal(200, Engine.SavedProfile().MaximumAvailableLevel);
             Assert.Equal(200, Profile.CurrentLevel);
             Assert.All(Profile.StarsInLevels.Take(199), s => Assert.Equal(3, s));
             EngineHost.Step();
@@ -282,12 +280,12 @@ namespace Solitaire.Tests
             Assert.True(CheatWindows[1].activeSelf);
             Press(KeyCode.KeypadPlus);
             Press(KeyCode.Keypad7);
-            Assert.Single(Saved().CollectedWildCards);
-            Assert.Equal(100000 - 50, Saved().GetCurrency(CurrencyTypes.Coins).Quantity);
+            Assert.Single(Engine.SavedProfile().CollectedWildCards);
+            Assert.Equal(100000 - 50, Engine.SavedProfile().GetCurrency(CurrencyTypes.Coins).Quantity);
             Assert.Single(gc.CardsInWildDeck);
             Press(KeyCode.Keypad1);
             Engine.StepUntil(() => gc.FinishWindowObject.activeSelf);
-            Assert.Equal(2, Saved().MaximumAvailableLevel);
+            Assert.Equal(2, Engine.SavedProfile().MaximumAvailableLevel);
         }
 
         [Fact]

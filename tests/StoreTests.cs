@@ -1,5 +1,3 @@
-using System.IO;
-using System.Runtime.Serialization.Json;
 using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
@@ -10,14 +8,6 @@ namespace Solitaire.Tests
     public class StoreTests
     {
         static Profile Profile => ProfilesController.Instance.CurrentProfile;
-
-        static Profile Saved()
-        {
-            using (FileStream stream = File.OpenRead(Application.persistentDataPath + "/Profiles"))
-            {
-                return ((ProfilesData)new DataContractJsonSerializer(typeof(ProfilesData)).ReadObject(stream)).GetProfile(Profile.Name);
-            }
-        }
 
         static void Click(string button) => StoreWindow.Buttons[button].onClick.Invoke();
 
@@ -64,7 +54,7 @@ namespace Solitaire.Tests
             Click("No");
             Assert.False(store.ConfirmWindowObject.activeSelf);
             Assert.Null(store.CurrentItem);
-            Assert.Equal(150, Saved().GetCurrency(CurrencyTypes.Coins).Quantity);
+            Assert.Equal(150, Engine.SavedProfile().GetCurrency(CurrencyTypes.Coins).Quantity);
 
             Buy(unlock);
             Assert.True(store.ConfirmWindowObject.activeSelf);
@@ -79,7 +69,7 @@ namespace Solitaire.Tests
             Profile.AddCurrency(CurrencyTypes.Coins, 40);
             Buy(wild);
             Click("Yes");
-            Profile saved = Saved();
+            Profile saved = Engine.SavedProfile();
             Assert.Equal(10, saved.GetCurrency(CurrencyTypes.Coins).Quantity);
             Assert.True(saved.GetItemStateWithId(0).Achieved);
             Assert.True(saved.GetItemStateWithId(1).Achieved);
@@ -134,8 +124,8 @@ namespace Solitaire.Tests
             Assert.True(window.activeSelf);
             Assert.Equal(AudioKey.TrophyAchieved, AudioController.Instance.CurrentSound.Key);
             Assert.Equal("Long Chain", windows.TrophyWindow.Trophy.NameText.text);
-            Assert.True(Saved().GetTrophy(TrophiesTypes.TrophiesType3).Showed);
-            Assert.False(Saved().GetTrophy(TrophiesTypes.TrophiesType8).Achieved);
+            Assert.True(Engine.SavedProfile().GetTrophy(TrophiesTypes.TrophiesType3).Showed);
+            Assert.False(Engine.SavedProfile().GetTrophy(TrophiesTypes.TrophiesType8).Achieved);
 
             Profile.IncreaseTrophyQuanity(TrophiesTypes.TrophiesType8, 1);
             Assert.Equal(TrophiesTypes.TrophiesType3, windows.TrophyWindow.Trophy.Type);
@@ -143,7 +133,7 @@ namespace Solitaire.Tests
             Assert.True(windows.TrophyWindow.Animator.GetCurrentAnimatorStateInfo(0).IsName("Disable"));
             window.SendMessage("EnableEvent", 0);
             Assert.Equal("Combo Maker", windows.TrophyWindow.Trophy.NameText.text);
-            Assert.True(Saved().GetTrophy(TrophiesTypes.TrophiesType8).Showed);
+            Assert.True(Engine.SavedProfile().GetTrophy(TrophiesTypes.TrophiesType8).Showed);
             EngineHost.StepSeconds(5.1f);
             Assert.True(windows.TrophyWindow.Animator.GetCurrentAnimatorStateInfo(0).IsName("Disable"));
             window.SendMessage("EnableEvent", 0);

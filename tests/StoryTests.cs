@@ -1,6 +1,4 @@
 using System.Collections.Generic;
-using System.IO;
-using System.Runtime.Serialization.Json;
 using UnityEngine;
 using UnityEngine.EventSystems;
 using UnityEngine.UI;
@@ -19,14 +17,6 @@ namespace Solitaire.Tests
             StoryScene.Log.Clear();
             EngineHost.AddSceneBuilder(scene, builder);
             Engine.Load(scene);
-        }
-
-        static Profile Saved()
-        {
-            using (FileStream stream = File.OpenRead(EngineHost.PersistentDataPath + "/Profiles"))
-            {
-                return ((ProfilesData)new DataContractJsonSerializer(typeof(ProfilesData)).ReadObject(stream)).GetProfile("Tester");
-            }
         }
 
         static void Click(int button)
@@ -79,7 +69,7 @@ namespace Solitaire.Tests
             Assert.False(pages[0].gameObject.activeSelf);
             Assert.False(tutorial.TutorialIsActive());
             Assert.Equal(new[] { "closed 1" }, TakeLog());
-            Assert.True(Saved().GetTrophy(TrophiesTypes.TrophiesType1).Achieved);
+            Assert.True(Engine.SavedProfile().GetTrophy(TrophiesTypes.TrophiesType1).Achieved);
             Assert.True(TrophiesWindowsController.Instance.TrophyWindow.gameObject.activeSelf);
 
             tutorial.EnablePage(2);
@@ -96,8 +86,8 @@ namespace Solitaire.Tests
             Start(Scenes.Gameplay, StoryScene.Gameplay);
             DialogsController dialogs = DialogsController.Instance;
             Assert.Equal(new[] { "start 1" }, TakeLog());
-            Assert.True(Saved().GetDialogsShowedStateWithId(1).Achieved);
-            Assert.False(Saved().GetDialogsShowedStateWithId(3).Achieved);
+            Assert.True(Engine.SavedProfile().GetDialogsShowedStateWithId(1).Achieved);
+            Assert.False(Engine.SavedProfile().GetDialogsShowedStateWithId(3).Achieved);
             AssertStep(dialogs, "Meadow", 0, "Appearance", true);
 
             Click(0);
@@ -145,8 +135,8 @@ namespace Solitaire.Tests
             EngineHost.Step();
             Comics comics = StoryScene.ComicsParent.GetComponentInChildren<Comics>();
             Assert.Equal(1, comics.Id);
-            Assert.True(Saved().GetComicsShowedStateWithId(1).Achieved);
-            Assert.False(Saved().GetComicsShowedStateWithId(2).Achieved);
+            Assert.True(Engine.SavedProfile().GetComicsShowedStateWithId(1).Achieved);
+            Assert.False(Engine.SavedProfile().GetComicsShowedStateWithId(2).Achieved);
             Button next = comics.GetComponentInChildren<Button>();
             for (int frame = 0; frame < 3; frame++)
             {

@@ -1,6 +1,5 @@
 using System.IO;
 using System.Linq;
-using System.Runtime.Serialization.Json;
 using TMPro;
 using UnityEngine;
 using UnityEngine.EventSystems;
@@ -36,14 +35,6 @@ namespace Solitaire.Tests
         static void Type(string text)
         {
             Profiles.ProfileNameInputField.text = text;
-        }
-
-        static ProfilesData Saved(string folder)
-        {
-            using (FileStream stream = File.OpenRead(Path.Combine(folder, "Profiles")))
-            {
-                return (ProfilesData)new DataContractJsonSerializer(typeof(ProfilesData)).ReadObject(stream);
-            }
         }
 
         [Fact]
@@ -86,8 +77,8 @@ namespace Solitaire.Tests
             Assert.NotSame(Game.Instance.TrophiesData[0], player.TrophiesData[0]);
             Assert.Equal((3, 12), (player.ComicsShowedStates.Count, player.DialogsShowedStates.Count));
             Assert.Equal((1, 1, 0.5f, 0.5f, true), (player.SelectedShirtIndex, player.SelectedSuitIndex, player.MusicVolumeValue, player.SoundVolumeValue, player.IsCursorEnable));
-            Assert.Equal("Player", Saved(folder).CurrentProfileName);
-            Assert.Equal(40, Saved(folder).Profiles.Single().Objectives.Count);
+            Assert.Equal("Player", Engine.SavedProfiles().CurrentProfileName);
+            Assert.Equal(40, Engine.SavedProfiles().Profiles.Single().Objectives.Count);
 
             // The default name is taken now, and so is a typed one.
             Click(Title, "Profiles");
@@ -108,7 +99,7 @@ namespace Solitaire.Tests
                 Type(name);
                 Click(create, "Add");
             }
-            Assert.Equal(4, Saved(folder).Profiles.Count);
+            Assert.Equal(4, Engine.SavedProfiles().Profiles.Count);
             Assert.Equal("Cid", Profiles.CurrentProfile.Name);
             Click(Profiles.ProfilesWindowObject, "Add");
             Assert.False(create.activeSelf);
@@ -155,7 +146,7 @@ namespace Solitaire.Tests
 
             Assert.Same(ann, Profiles.CurrentProfile);
             Assert.Equal(0.2f, music.volume);
-            Assert.Equal("Ann", Saved(folder).CurrentProfileName);
+            Assert.Equal("Ann", Engine.SavedProfiles().CurrentProfileName);
         }
 
         [Fact]
@@ -172,8 +163,8 @@ namespace Solitaire.Tests
 
             Assert.False(Profiles.DeleteProfileWindowObject.activeSelf);
             Assert.Equal("Ann", Profiles.CurrentProfile.Name);
-            Assert.Equal("Ann", Saved(folder).Profiles.Single().Name);
-            Assert.Equal("Ann", Saved(folder).CurrentProfileName);
+            Assert.Equal("Ann", Engine.SavedProfiles().Profiles.Single().Name);
+            Assert.Equal("Ann", Engine.SavedProfiles().CurrentProfileName);
             Assert.False(Profiles.ProfilesButtons[1].gameObject.activeSelf);
             Click(Profiles.ProfilesWindowObject, "Delete");
             Assert.False(Profiles.DeleteProfileWindowObject.activeSelf);
