@@ -1,3 +1,4 @@
+using System.Runtime.InteropServices;
 using UnityEngine;
 using Xunit;
 
@@ -5,10 +6,14 @@ namespace Solitaire.Tests
 {
     public class BootTests
     {
+        [DllImport("user32.dll", CharSet = CharSet.Unicode)]
+        private static extern bool SetWindowText(System.IntPtr hwnd, string text);
+
         [Fact]
         public void BootReadsGameXmlLocalizesTheWindowAndReachesTitle()
         {
             Engine.Fresh();
+            SetWindowText(System.IntPtr.Zero, "");  // the title an earlier boot in this process left
             Engine.Boot();
 
             Assert.Equal("en", Game.Instance.Language);

@@ -30,16 +30,21 @@ namespace Solitaire.Tests
             Assert.Equal(3, Skill(4).CurrentCooldownTime);
             Assert.Equal(3, p.GetCurrentSkillCooldonwTimeWithId(4));
 
-            string values = Values(gc);
+            // The shuffle deals the same cards to other places.
+            string values = Values(gc), placed = Values(gc, false);
             Use(1);
             Engine.StepUntil(() => !gc.UIBlockerObject.activeSelf);
             Assert.Equal(values, Values(gc));
+            Assert.NotEqual(placed, Values(gc, false));
             Assert.True(p.GetTrophy(TrophiesTypes.TrophiesType5).Achieved);
 
-            // Keypad 9 brings the running cooldowns (skills 1 and 4) down to 1.
+            // Keypad 9 brings the running cooldowns (skills 1 and 4) down to 1. Skill 3 turns the pile's King next to the field's Fives.
             EngineHost.PressKey(KeyCode.Keypad9);
             EngineHost.Step();
+            gc.CardsOnThePlayingField.ForEach(c => c.Value = CardValues.Five);
+            gc.CardsInCollection.Last().Value = gc.CurrentCardValue = CardValues.King;
             Use(3);
+            Assert.Contains(gc.CurrentCardValue, new[] { CardValues.Four, CardValues.Six });
             Assert.Equal(gc.CardsInCollection.Last().Value, gc.CurrentCardValue);
             GameplayCard next = gc.CardsOnThePlayingField.First(c => c.IsActive && gc.CanBeCollected(c));
             Click(next);
@@ -132,6 +137,8 @@ namespace Solitaire.Tests
             gc.EnableFocrceClickToCardsOntThePlayingFieldWithTempEffect((int)card.TempEffect.Effect);
             Assert.True(card.IsForceClick);
             Assert.All(gc.CardsOnThePlayingField.Where(c => c.TempEffect == null), c => Assert.False(c.IsForceClick));
+            gc.DisableFocrceClickToCardsOntThePlayingFieldWithTempEffect((int)card.TempEffect.Effect);
+            Assert.False(card.IsForceClick);
         }
 
         [Fact]
@@ -223,7 +230,7 @@ namespace Solitaire.Tests
         {
             GameplayController gc = Play(71, 80, p => Enumerable.Range(40, 40).ToList().ForEach(i => p.StarsInLevels[i] = i == 44 || i == 70 ? 0 : 3));
             Profile p = ProfilesController.Instance.CurrentProfile;
-            Game.Instance.LastChoosedWorld = 1;
+            Game.Instance.LastChoosedWorld = 1; // as the map's world button left it
 
             Button("Complete Level").onClick.Invoke();
             Button("Next Level").onClick.Invoke();
@@ -326,7 +333,7 @@ namespace Solitaire.Tests
 
         static bool[] Trophies(params int[] types) => types.Select(t => ProfilesController.Instance.CurrentProfile.GetTrophy((TrophiesTypes)t).Achieved).ToArray();
 
-        static string Values(GameplayController gc) => string.Join(",", gc.CardsOnThePlayingField.Concat(gc.CardsInDeck).Select(c => c.Suit + " " + c.Value).OrderBy(s => s));
+        static string Values(GameplayController gc, bool sorted = true) => string.Join(",", gc.CardsOnThePlayingField.Concat(gc.CardsInDeck).Select(c => c.Suit + " " + c.Value).OrderBy(s => sorted ? s : ""));
 
         static string Snapshot(GameplayController gc) => string.Join("|", new[] { gc.CardsInDeck, gc.CardsOnThePlayingField, gc.CardsInCollection, gc.CardsInWildDeck }.Select(l => string.Join(",",
             l.Select(c => $"{c.Suit} {c.Value} {c.IsWildCard} {c.IsActive} {c.IsPlayable} {c.IsInDeck} {c.Layer} {c.transform.localPosition.x:0} {c.transform.localPosition.y:0} {c.MainElementsObject.transform.localEulerAngles.y:0}"))));

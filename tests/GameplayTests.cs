@@ -130,6 +130,7 @@ namespace Solitaire.Tests
             gc = Load(3);
             wild = Assert.Single(gc.CardsInWildDeck);
             Assert.True(wild.IsWildCard && wild.IsPlayable);
+            Pile(CardValues.King, CardSuits.Clubs);
             Click(wild);
             Assert.Same(wild, gc.CardsInCollection.Last());
             Assert.Empty(gc.CardsInWildDeck);
@@ -256,7 +257,7 @@ namespace Solitaire.Tests
             {
                 Take(field[i]);
             }
-            Assert.Equal(10, gc.ComboCollected);
+            Assert.Equal((10, false), (gc.ComboCollected, Fired("End Combo")));
 
             Click(gc.CardsInDeck.Last());
             Assert.Equal(0, gc.ComboCollected);

@@ -96,7 +96,7 @@ namespace Solitaire.Tests
             Objectives = new List<MapObjective>
             {
                 Objective(map, content.gameObject, 1, 5, 0, 600, new Currency(CurrencyTypes.Resource1, 3), new Currency(CurrencyTypes.Resource2, 2)),
-                Objective(map, content.gameObject, 2, 10, 1, -300, new Currency(CurrencyTypes.Resource1, 1))
+                Objective(map, content.gameObject, 2, 13, 1, -300, new Currency(CurrencyTypes.Resource1, 1))
             };
 
             GameObject worldView = Object("World 1 Progress", content.gameObject);

@@ -98,8 +98,8 @@ namespace Solitaire.Tests
             Assert.Equal("1", levels[0].IdLevelText.text);
             Assert.Equal(3, levels[0].StarsObjects.Count(star => star.activeSelf));
             Assert.Equal(1, levels[1].StarsObjects.Count(star => star.activeSelf));
-            Assert.True(levels[3].Available);
-            Assert.False(levels[3].StarParentObject.activeSelf);
+            Assert.True(levels[4].Available);
+            Assert.False(levels[4].StarParentObject.activeSelf);
             Assert.False(levels[5].Available);
             Assert.False(levels[5].IdLevelText.gameObject.activeSelf);
 
@@ -175,12 +175,16 @@ namespace Solitaire.Tests
             Assert.False(window.gameObject.activeSelf);
             Assert.True(objective.MainObject.activeSelf);
             Assert.False(objective.ObjectiveButtonObject.activeSelf);
-            Assert.True(Playing(MapScene.Objectives[1].ObjectiveButtonObject, "Pulsate"));
-            ProfilesController.Instance.LoadProfilesData();
-            Profile saved = ProfilesController.Instance.ProfilesData.GetProfile("Tester");
+            Profile saved = Engine.SavedProfile();
             Assert.True(saved.GetObjectiveWithId(1).Achieved);
             Assert.True(saved.GetObjectiveAvailableEventStateWithId(1).Achieved);
             Assert.Equal(new[] { 1, 0 }, new[] { CurrencyTypes.Resource1, CurrencyTypes.Resource2 }.Select(type => saved.GetCurrency(type).Quantity));
+
+            // Objective 2 follows objective 1 from level 13.
+            Assert.False(MapScene.Objectives[1].gameObject.activeSelf);
+            Progress(profile, 13, 12);
+            Reopen();
+            Assert.True(Playing(MapScene.Objectives[1].ObjectiveButtonObject, "Pulsate"));
         }
 
         [Fact]

@@ -274,8 +274,6 @@ namespace Solitaire.Tests
             EngineHost.DataPath = Directory.CreateDirectory(EngineHost.PersistentDataPath + "/Data").FullName;
             File.WriteAllText(EngineHost.PersistentDataPath + "/Cheats", "");
             MinigameScene.Cheats();
-            // The store's confirm window, which a purchase closes.
-            Example.SceneBuilder.Set(StoreController.Instance, "confirmWindowObject", new GameObject("Confirm Window"));
             Press(KeyCode.F1);
             Assert.True(CheatWindows[1].activeSelf);
             Press(KeyCode.KeypadPlus);

@@ -149,8 +149,9 @@ namespace Solitaire.Tests
                 Assert.Equal(achieved, trophy.MainImage.gameObject.activeSelf);
                 Assert.Equal(!achieved, trophy.LockImageObject.activeSelf);
                 Assert.Equal(Localizator.GetText("achievements_" + (int)trophy.Type + "_description"), trophy.DiscriptionText.text);
+                Assert.Equal(Localizator.GetText("achievements_" + (int)trophy.Type + "_name"), trophy.NameText.text);
             }
-            Assert.Equal("Collect 15 cards in a row", TrophiesScene.Trophies[2].DiscriptionText.text);
+            Assert.Equal(("Long Chain", "Collect 15 cards in a row"), (TrophiesScene.Trophies[2].NameText.text, TrophiesScene.Trophies[2].DiscriptionText.text));
             TrophiesScene.Back.onClick.Invoke();
             Engine.StepUntil(() => ScenesController.GetActiveSceneName() == Scenes.Title);
         }

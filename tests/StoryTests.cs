@@ -108,8 +108,8 @@ namespace Solitaire.Tests
             dialogs.SkipDialog();
             Assert.False(dialogs.BackgroundImage.gameObject.activeSelf || dialogs.GetDialogIsActive());
             Assert.Equal(new[] { "start 2", "end 2", "closing" }, TakeLog());
-            dialogs.EnablePage(1);
-            AssertStep(dialogs, "Meadow", 0, "Appearance", true);
+            dialogs.EnablePage(0); // by index: the page with id 3
+            Assert.Equal(("Castle", true), (dialogs.DialogText.text, dialogs.GetDialogIsActive()));
 
             Engine.Load(Scenes.Map);
             TakeLog();
@@ -149,6 +149,8 @@ namespace Solitaire.Tests
             EngineHost.Step();
             Assert.True(comics == null);
 
+            // Comic 2 (level 2) is not seen, but the highest level is 3.
+            ProfilesController.Instance.CurrentProfile.MaximumAvailableLevel = 3;
             ScenesController.LoadScene(Scenes.Map);
             EngineHost.Steps(2);
             Assert.Null(StoryScene.ComicsParent.GetComponentInChildren<Comics>());

@@ -154,17 +154,21 @@ namespace Solitaire.Tests
         {
             string folder = Start("Ann");
             Profiles.CreateProfile("Bob");
+            Profiles.CreateProfile("Cid");
             Click(Title, "Profiles");
             Click(Profiles.ProfilesWindowObject, "Delete");
             Assert.True(Profiles.DeleteProfileWindowObject.activeSelf);
-            Assert.Equal("Delete profile Bob?", Profiles.DeleteProfileWindowText.text);
+            Assert.Equal("Delete profile Cid?", Profiles.DeleteProfileWindowText.text);
 
             Click(Profiles.DeleteProfileWindowObject, "Yes");
 
             Assert.False(Profiles.DeleteProfileWindowObject.activeSelf);
             Assert.Equal("Ann", Profiles.CurrentProfile.Name);
-            Assert.Equal("Ann", Engine.SavedProfiles().Profiles.Single().Name);
+            Assert.Equal(new[] { "Ann", "Bob" }, Engine.SavedProfiles().Profiles.Select(p => p.Name));
             Assert.Equal("Ann", Engine.SavedProfiles().CurrentProfileName);
+            Click(Profiles.ProfilesWindowObject, "Delete");
+            Click(Profiles.DeleteProfileWindowObject, "Yes");
+            Assert.Equal("Bob", Engine.SavedProfiles().Profiles.Single().Name);
             Assert.False(Profiles.ProfilesButtons[1].gameObject.activeSelf);
             Click(Profiles.ProfilesWindowObject, "Delete");
             Assert.False(Profiles.DeleteProfileWindowObject.activeSelf);
