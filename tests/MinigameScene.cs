@@ -181,8 +181,7 @@ namespace Solitaire.Tests
 
         static void Button(GameObject parent, string name, UnityAction call)
         {
-            Buttons[name] = Add<Button>(Object(name, parent));
-            EngineHost.Wire(Buttons[name].onClick, call);
+            Buttons[name] = Example.SceneBuilder.Button(name, parent, call);
         }
     }
 }

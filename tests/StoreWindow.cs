@@ -78,9 +78,7 @@ namespace Solitaire.Tests
 
         static Button Wire(GameObject parent, string name, UnityEngine.Events.UnityAction call)
         {
-            Button button = Buttons[name] = Add<Button>(Object(name, parent));
-            EngineHost.Wire(button.onClick, call);
-            return button;
+            return Buttons[name] = Example.SceneBuilder.Button(name, parent, call);
         }
 
         static TMP_Text Text(string name, GameObject parent) => Add<TextMeshProUGUI>(Object(name, parent));

@@ -1,7 +1,6 @@
 using System.Collections.Generic;
 using TMPro;
 using UnityEngine;
-using UnityEngine.Events;
 using UnityEngine.UI;
 using static Solitaire.Example.SceneBuilder;
 
@@ -66,11 +65,6 @@ namespace Solitaire.Tests
             Add<BackgroundController>(background, "bakcgroundImage", Add<Image>(background), "backgrounds", new List<Sprite>(Backgrounds));
 
             root.SetActive(true);
-        }
-
-        static void Button(string name, GameObject parent, UnityAction call)
-        {
-            EngineHost.Wire(Add<Button>(Object(name, parent)).onClick, call);
         }
 
         static void Text(string name, GameObject parent, string key, bool upper)
