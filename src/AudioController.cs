@@ -99,8 +99,8 @@ namespace Solitaire
             if (TempVolume == 0)
             {
                 TempVolume = ProfilesController.Instance.CurrentProfile.MusicVolumeValue;
-                // This writes the profile's own music setting, so whatever reads the profile in
-                // those 2.5 seconds sees the lowered value.
+                // This writes the profile's own music setting, so whatever reads or saves the profile
+                // in those 2.5 seconds sees the lowered value; NormolizeVolume saves it back.
                 ProfilesController.Instance.CurrentProfile.MusicVolumeValue *= 0.3f;
                 Refresh();
                 Invoke("NormolizeVolume", 2.5f);
@@ -111,6 +111,7 @@ namespace Solitaire
         {
             ProfilesController.Instance.CurrentProfile.MusicVolumeValue = TempVolume;
             TempVolume = 0;
+            ProfilesController.Instance.SaveProfilesData();
             Refresh();
         }
 

@@ -2704,6 +2704,7 @@ namespace Solitaire
             BufferCardsInCollection.Clear();
             BufferCardsInWildDeck.Clear();
             BufferCollectedWildCards.Clear();
+            BufferComboCollected = ComboCollected;
 
             BufferCollectedWildCardsInLevelsCount = ProfilesController.Instance.CurrentProfile.GetCollectedWildCardsInLevelsCount(ProfilesController.Instance.CurrentProfile.CurrentLevel);
 

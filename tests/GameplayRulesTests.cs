@@ -97,24 +97,43 @@ namespace Solitaire.Tests
         [Fact]
         public void UndoPutsCardsComboAndCollectedWildCardsBack()
         {
-            GameplayController gc = Play(2, 2);
+            GameplayController gc = Play(2, 2, p => p.SkillsEmerged.ForEach(s => s.Achieved = true));
             Profile p = ProfilesController.Instance.CurrentProfile;
+            List<GameplayCard> plain = gc.CardsOnThePlayingField.Where(c => c.IsActive && !c.IsWildCard).ToList();
+            for (int i = 0; i < plain.Count; i++)
+            {
+                plain[i].Value = (CardValues)(((int)gc.CurrentCardValue + i) % 13 + 1);
+            }
+            Click(plain[0]);
+            Click(plain[1]);
+
+            // Taking the field wild card and using a skill leave the combo as it is; undo gives back the combo of that moment.
+            string before = Snapshot(gc);
             Click(gc.CardsOnThePlayingField.First(c => c.IsWildCard));
             Assert.Single(p.CollectedWildCards);
-            string before = Snapshot(gc);
-            int combo = gc.ComboCollected;
+            Undo();
+            Assert.Equal(before, Snapshot(gc));
+            Assert.Equal(2, gc.ComboCollected);
+            Assert.Empty(p.CollectedWildCards);
+            Click(gc.CardsOnThePlayingField.First(c => c.IsActive && !c.IsWildCard && gc.CanBeCollected(c)));
+            before = Snapshot(gc);
+            Use(1);
+            Engine.StepUntil(() => !gc.UIBlockerObject.activeSelf);
+            Undo();
+            Assert.Equal(before, Snapshot(gc));
+            Assert.Equal(3, gc.ComboCollected);
 
+            Click(gc.CardsOnThePlayingField.First(c => c.IsWildCard));
+            before = Snapshot(gc);
             Click(gc.CardsInWildDeck.Single());
             Assert.Empty(gc.CardsInWildDeck);
             Assert.Empty(p.CollectedWildCards);
-            Assert.Equal(combo + 1, gc.ComboCollected);
+            Assert.Equal(4, gc.ComboCollected);
             Assert.True(p.GetTrophy(TrophiesTypes.TrophiesType7).Achieved);
 
-            Button("Undo").onClick.Invoke();
-            EngineHost.Steps(3);
-
+            Undo();
             Assert.Equal(before, Snapshot(gc));
-            Assert.Equal(combo, gc.ComboCollected);
+            Assert.Equal(3, gc.ComboCollected);
             Assert.Single(p.CollectedWildCards);
             Assert.True(Fired("Remove Cards State From Buffer"));
         }
@@ -162,6 +181,8 @@ namespace Solitaire.Tests
                 Assert.Equal(new[] { 14, 14, 14 }, new[] { p.CurrentLevel, p.MaximumAvailableLevel, p.StarsInLevels.Count });
                 Assert.True(p.GetTrophy(TrophiesTypes.TrophiesType6).Achieved);
                 Assert.Equal(1, p.GetTrophy(TrophiesTypes.TrophiesType8).CurrentQuantity);
+                // The end-of-level sound ducks the music for 2.5 s; the player's own volume is what stays saved.
+                Assert.Equal(0.5f, p.MusicVolumeValue);
             }
         }
 
@@ -308,6 +329,12 @@ namespace Solitaire.Tests
             Click(Skill(id));
             Skill(id).Using();
             EngineHost.StepSeconds(1.5f);
+        }
+
+        static void Undo()
+        {
+            Button("Undo").onClick.Invoke();
+            EngineHost.Steps(3);
         }
 
         /// <summary>The first `count` field cards follow the pile card one after another; the others, the deck
