@@ -161,6 +161,7 @@ namespace Solitaire
                     else if (ScenesController.GetActiveSceneName() == Scenes.Gameplay)
                     {
                         StartCoroutine(GameplayController.Instance.MoveCardsToFinishPosition());
+                        break;
                     }
                 }
             }

@@ -97,7 +97,7 @@ namespace Solitaire
 
         /// <summary>
         /// An out-of-range index or a failing page start is swallowed; the background then stays
-        /// hidden.
+        /// hidden and no page is current.
         /// </summary>
         public void EnablePage(int value)
         { 
@@ -109,6 +109,7 @@ namespace Solitaire
             }
             catch
             {
+                CurrentPage = null;
             }
         }
 

@@ -384,7 +384,10 @@ namespace Solitaire
             {
                 // A level file under the data folder is used first when present. Otherwise the
                 // level comes from the built-in Resources text asset with the same number.
-                Level = (GameplayLevel)new XmlSerializer(typeof(GameplayLevel)).Deserialize(new FileStream(Application.dataPath + "/Resources/Levels/" + ProfilesController.Instance.CurrentProfile.CurrentLevel.ToString() + ".xml", FileMode.Open, FileAccess.Read));
+                using (FileStream tempStream = new FileStream(Application.dataPath + "/Resources/Levels/" + ProfilesController.Instance.CurrentProfile.CurrentLevel.ToString() + ".xml", FileMode.Open, FileAccess.Read))
+                {
+                    Level = (GameplayLevel)new XmlSerializer(typeof(GameplayLevel)).Deserialize(tempStream);
+                }
             }
             else
             {
@@ -893,7 +896,7 @@ namespace Solitaire
             {
                 GameplayCard tempCard = CreateCard(ProfilesController.Instance.CurrentProfile.CollectedWildCards[i], true, false, true, CollectedWildCardPosition + new Vector3(48 * CardsInWildDeck.Count, 0, -0.2f * CardsInWildDeck.Count), Quaternion.Euler(new Vector3(0, 0, 0)), true);
 
-                tempCard.Layer = CardsInWildDeck.Count - 1;
+                tempCard.Layer = CardsInWildDeck.Count;
                 CardsInWildDeck.Add(tempCard);
             }
         }
@@ -1577,7 +1580,9 @@ namespace Solitaire
                             Effects.Remove(CardEffects.KingStamp);
                         }
 
-                        CardValuesCollected.Clear();
+                        CardValuesCollected.Remove(CardValues.Jack);
+                        CardValuesCollected.Remove(CardValues.Queen);
+                        CardValuesCollected.Remove(CardValues.King);
                     }
                 }
             }
@@ -1743,7 +1748,7 @@ namespace Solitaire
 
             for (int i = 0; i < CardsOnThePlayingField.Count; i++)
             {
-                if (CardsOnThePlayingField[i].MainElementsObject.transform.localEulerAngles.y == 0 && !CardsOnThePlayingField[i].IsWildCard)
+                if (CardsOnThePlayingField[i].MainElementsObject.transform.localEulerAngles.y == 0 && !CardsOnThePlayingField[i].IsWildCard && !tempActiveCards.Contains(CardsOnThePlayingField[i]))
                 {
                     tempActiveCards.Add(CardsOnThePlayingField[i]);
                 }
@@ -2661,7 +2666,7 @@ namespace Solitaire
 
                 try
                 {
-                    if (tempCards.Count > 1)
+                    if (tempCards.Count > 1 && tempCards.Exists(x => x.TempEffect == null))
                     {
                         do
                         {

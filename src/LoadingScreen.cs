@@ -188,7 +188,7 @@ namespace Solitaire
                 if (TimeRemaining < TimeAWait)
                 {
                     // То продолжаем отсчет ожидания
-                    TimeRemaining += Time.deltaTime / TimeAWait;
+                    TimeRemaining += Time.deltaTime;
                 }
                 else
                 {
@@ -196,7 +196,10 @@ namespace Solitaire
                     if (AsyncLoading.progress >= 0.9f)
                     {
                         // То выбрано ожидание для отключения загрузочного экрана
-                        Invoke("Activate", DestroyTime);
+                        if (!IsInvoking("Activate"))
+                        {
+                            Invoke("Activate", DestroyTime);
+                        }
                     }
                     else
                     {
@@ -249,9 +252,6 @@ namespace Solitaire
         {
             if (!Loading)
             {
-                // Update schedules Activate every frame of the last wait; the extra calls left
-                // from the previous load must not cut this one short.
-                CancelInvoke("Activate");
                 Loading = true;
 
                 LoadingObject.SetActive(true);

@@ -105,6 +105,7 @@ namespace Solitaire
                     CurrentLogo = Sprite.Create(temp.texture, new Rect(0, 0, temp.texture.width, temp.texture.height), new Vector2(0.0f, 0.0f), 10.0f);
 
                     CurrentImage.sprite = CurrentLogo;
+                    temp.Dispose();
                 }
             }
         }

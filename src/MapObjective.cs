@@ -274,9 +274,8 @@ namespace Solitaire
                         MainObject.SetActive(true);
                         if (!ObjectiveAchievedEventState.Achieved)
                         {
-                            // This branch tests the sprite for null, while the branch below tests
-                            // its name. With a null sprite, that lower check would throw on
-                            // sprite.name.
+                            // This branch tests the sprite for null; the branch below also tests
+                            // its name.
                             if (MainObject.GetComponent<UnityEngine.UI.Image>().sprite != null)
                             {
                                 // A fresh UnityEvent replaces the inspector event here, so the
@@ -304,9 +303,9 @@ namespace Solitaire
 
                     if (!ObjectiveAchievedEventState.Achieved)
                     {
-                        // A sprite named "Transparency Pixel" counts as no visible art, so the
-                        // inspector achieved event is queued instead of the Appearance animation.
-                        if (MainObject.GetComponent<UnityEngine.UI.Image>().sprite.name != "Transparency Pixel")
+                        // No sprite, or one named "Transparency Pixel", counts as no visible art, so
+                        // the inspector achieved event is queued instead of the Appearance animation.
+                        if (MainObject.GetComponent<UnityEngine.UI.Image>().sprite != null && MainObject.GetComponent<UnityEngine.UI.Image>().sprite.name != "Transparency Pixel")
                         {
                             CurrentObjectiveEvent = new UnityEvent();
                             CurrentObjectiveEvent.AddListener(() => GetComponent<Animator>().Play("Appearance"));

@@ -270,11 +270,16 @@ namespace Solitaire
         }
 
         /// <summary>
-        /// Points the hint at LabelIndices[0], the lowest index not yet found. At least one index
-        /// must remain.
+        /// Points the hint at LabelIndices[0], the lowest index not yet found; with none left it
+        /// does nothing.
         /// </summary>
         public void UseHint()
         {
+            if (LabelIndices.Count == 0)
+            {
+                return;
+            }
+
             AudioController.Instance.PlaySound(AudioKey.SkillUsed);
 
             MovingHintEffect.DefaultFinishPosition = TriggerAreasPositions[Game.Instance.CurrentBackSelect - 1].Vector2s[LabelIndices[0]];

@@ -210,8 +210,8 @@ namespace Solitaire
 
         public void MoveTo()
         {
-            // Does not stop earlier moves, so two calls run concurrent coroutines that fight over
-            // the transform.
+            // Cancels any move in progress so only the new target drives the transform.
+            StopAllCoroutines();
             StartCoroutine(MoveToTarge(this.DefaultFinishPosition, this.DefaultTime, this.DefaultFinishScale, delegate { this.DefaultFinishMoveEvent.Invoke(); }));
         }
 
@@ -224,6 +224,7 @@ namespace Solitaire
                 this.transform.localPosition = this.DefaultStartPosition;
             }
 
+            StopAllCoroutines();
             StartCoroutine(MoveToTarge(this.DefaultFinishPosition, this.DefaultTime, this.DefaultFinishScale, delegate { this.DefaultFinishMoveEvent.Invoke(); }));
         }
 

@@ -231,19 +231,25 @@ namespace Solitaire
         {
             // Index comes from Game.Instance.LastChoosedWorld and must be within element's range;
             // LastUsedIndex is not updated here.
+            StopAllCoroutines();
             StartCoroutine(MoveToTarget(element[Game.Instance.LastChoosedWorld].DefaultFinishPosition, element[Game.Instance.LastChoosedWorld].DefaultTime, element[Game.Instance.LastChoosedWorld].DefaultFinishScale, delegate { element[Game.Instance.LastChoosedWorld].DefaultFinishMoveEvent.Invoke(); }));
         }
 
         public void MoveToLastFinish()
         {
-            // The callback reads LastUsedIndex when the move ends, so a change made during the
-            // move fires the other element's event.
-            StartCoroutine(MoveToTarget(element[LastUsedIndex].DefaultFinishPosition, element[LastUsedIndex].DefaultTime, element[LastUsedIndex].DefaultFinishScale, delegate { element[LastUsedIndex].DefaultFinishMoveEvent.Invoke(); }));
+            // The callback keeps the element moved to, whatever LastUsedIndex holds when the move ends.
+            int index = LastUsedIndex;
+
+            StopAllCoroutines();
+            StartCoroutine(MoveToTarget(element[index].DefaultFinishPosition, element[index].DefaultTime, element[index].DefaultFinishScale, delegate { element[index].DefaultFinishMoveEvent.Invoke(); }));
         }
 
         public void MoveToLastStart()
         {
-            StartCoroutine(MoveToTarget(element[LastUsedIndex].DefaultStartPosition, element[LastUsedIndex].DefaultTime, element[LastUsedIndex].DefaultStartScale, delegate { element[LastUsedIndex].DefaultStartMoveEvent.Invoke(); }));
+            int index = LastUsedIndex;
+
+            StopAllCoroutines();
+            StartCoroutine(MoveToTarget(element[index].DefaultStartPosition, element[index].DefaultTime, element[index].DefaultStartScale, delegate { element[index].DefaultStartMoveEvent.Invoke(); }));
         }
 
         public void MoveToFinish(int index)
@@ -252,6 +258,7 @@ namespace Solitaire
             // this element.
             LastUsedIndex = index;
 
+            StopAllCoroutines();
             StartCoroutine(MoveToTarget(element[index].DefaultFinishPosition, element[index].DefaultTime, element[index].DefaultFinishScale, delegate { element[index].DefaultFinishMoveEvent.Invoke(); }));
         }
 
@@ -259,11 +266,12 @@ namespace Solitaire
         {
             LastUsedIndex = index;
 
+            StopAllCoroutines();
             StartCoroutine(MoveToTarget(element[index].DefaultStartPosition, element[index].DefaultTime, element[index].DefaultStartScale, delegate { element[index].DefaultStartMoveEvent.Invoke(); }));
         }
 
         /// <summary>
-        /// No StopAllCoroutines here, so a new move started mid-move runs alongside the old one.
+        /// Each move above stops the one still running first, so only the new move drives the object.
         /// </summary>
         public IEnumerator MoveToTarget(Vector3 targetPosition, float time, Vector3 finishScale, UnityAction finishMoveAction)
         {

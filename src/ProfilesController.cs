@@ -404,7 +404,8 @@ namespace Solitaire
 
         /// <summary>
         /// Any failure is swallowed, so a missing file on first launch simply leaves the existing
-        /// data in place.
+        /// data in place. A file that is there but cannot be read is moved to "Profiles.bak", so
+        /// the next save does not overwrite its profiles.
         /// </summary>
         public void LoadProfilesData()
         {
@@ -419,8 +420,13 @@ namespace Solitaire
                     ProfilesData = (ProfilesData)jsonSerializer.ReadObject(stream);
                 }
             }
-            catch (Exception)
+            catch (Exception e)
             {
+                if (File.Exists(Application.persistentDataPath + "/Profiles"))
+                {
+                    Debug.LogError(e.Message);
+                    File.Move(Application.persistentDataPath + "/Profiles", Application.persistentDataPath + "/Profiles.bak", true);
+                }
             }
         }
 

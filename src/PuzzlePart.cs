@@ -114,7 +114,7 @@ namespace Solitaire
         public void MoveForTime(Vector3 position, float time, bool force = false, UnityAction finishMoveAction = null)
         {
             StopCoroutine("MoveTo");
-            StopCoroutine("MoveToForTime");
+            StopAllCoroutines();
             // Takes the target depth at once, so only x and y are tweened.
             transform.localPosition = new Vector3(transform.localPosition.x, transform.localPosition.y, position.z);
             StartCoroutine(MoveToForTime(position, time, force, finishMoveAction));

@@ -3,7 +3,7 @@ using System.IO;
 
 namespace UnityEngine
 {
-    public class WWW
+    public class WWW : System.IDisposable
     {
         public WWW(string url)
         {
@@ -28,6 +28,10 @@ namespace UnityEngine
                 bool png = bytes != null && bytes.Length >= 24 && bytes[0] == 0x89 && bytes[1] == (byte)'P' && bytes[2] == (byte)'N' && bytes[3] == (byte)'G';
                 return png ? new Texture2D(ReadInt(16), ReadInt(20)) : new Texture2D(0, 0);
             }
+        }
+
+        public void Dispose()
+        {
         }
 
         private int ReadInt(int offset)

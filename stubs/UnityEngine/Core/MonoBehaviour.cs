@@ -42,6 +42,8 @@ namespace UnityEngine
 
         public void CancelInvoke(string methodName) => Stop(c => c.invokeName == methodName);
 
+        public bool IsInvoking(string methodName) => EngineHost.coroutines.Any(c => ReferenceEquals(c.owner, this) && c.invokeName == methodName && !c.done);
+
         private Coroutine Run(Coroutine coroutine)
         {
             EngineHost.coroutines.Add(coroutine);
