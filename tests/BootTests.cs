@@ -49,6 +49,11 @@ namespace Solitaire.Tests
             Assert.Equal("Solitaire", Example.Program.WindowTitle());
             Assert.Empty(ProfilesController.Instance.ProfilesData.Profiles);
             Assert.True(ProfilesController.Instance.CreateProfileWindowObject.activeSelf);
+
+            // The unreadable file is kept aside before the first save writes a new one.
+            ProfilesController.Instance.CreateProfile("Tester");
+            Assert.Equal("{ not json", System.IO.File.ReadAllText(folder + "/Profiles.bak"));
+            Assert.Equal("Tester", Engine.SavedProfiles().CurrentProfileName);
         }
     }
 }

@@ -158,6 +158,10 @@ namespace Solitaire.Tests
             Assert.All(gc.CardsOnThePlayingField.Where(c => c.TempEffect == null), c => Assert.False(c.IsForceClick));
             gc.DisableFocrceClickToCardsOntThePlayingFieldWithTempEffect((int)card.TempEffect.Effect);
             Assert.False(card.IsForceClick);
+
+            // Once every active card holds one, the timer's next turns pass over them.
+            gc.GetAllActiveCardsOnThePlayingField().ForEach(c => c.CreateTempEffect(card.TempEffect.Effect));
+            Assert.True(System.Threading.Tasks.Task.Run(() => EngineHost.StepSeconds(70f)).Wait(30000), "the timer's turn never ended");
         }
 
         [Fact]

@@ -185,6 +185,12 @@ namespace Solitaire.Tests
             Progress(profile, 13, 12);
             Reopen();
             Assert.True(Playing(MapScene.Objectives[1].ObjectiveButtonObject, "Pulsate"));
+
+            // Built with no art, the achieved objective queues its achieved event instead of the Appearance animation.
+            objective = MapScene.Objectives[0];
+            objective.MainObject.GetComponent<Image>().sprite = null;
+            objective.Initialize();
+            Assert.Same(objective.ObjectiveAchievedEvent, objective.CurrentObjectiveEvent);
         }
 
         [Fact]
@@ -239,6 +245,13 @@ namespace Solitaire.Tests
             Assert.Equal(Vector3.zero, mover.transform.localPosition);
             Assert.Equal(Vector3.one, mover.transform.localScale);
             Assert.False(MapScene.MoverArrived.activeSelf);
+
+            // Sent back before it arrives, the marker ends at the start.
+            mover.MoveToFinish(0);
+            EngineHost.StepSeconds(0.5f);
+            mover.MoveToStart(0);
+            EngineHost.StepSeconds(1.5f);
+            Assert.Equal((false, Vector3.zero, false), (mover.IsMove, mover.transform.localPosition, MapScene.MoverArrived.activeSelf));
         }
     }
 }

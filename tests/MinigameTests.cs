@@ -221,6 +221,13 @@ namespace Solitaire.Tests
             EngineHost.Step();
             Assert.False(far.IsReady || !far.GetComponent<PolygonCollider2D>().enabled);
             Assert.Equal(new Vector3(-84, -50, 0), far.transform.localPosition);
+
+            // A move started while another runs is the one that ends.
+            far.MoveForTime(new Vector3(200, 0, 0), 2f);
+            EngineHost.StepSeconds(0.5f);
+            far.MoveForTime(new Vector3(0, 100, 0), 0.5f);
+            EngineHost.StepSeconds(2f);
+            Assert.Equal((new Vector3(0, 100, 0), true), (far.transform.localPosition, far.IsAvailable));
         }
 
         [Fact]

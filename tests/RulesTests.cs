@@ -135,6 +135,8 @@ namespace Solitaire.Tests
         public void ASecondLoadWhileLoadingIsIgnored()
         {
             Boot();
+            int activated = 0;
+            EngineHost.Wire(ScenesController.LoadingScreen.AnimationEvent, () => activated++);
             ScenesController.LoadSceneAsync(Scenes.Map);
             ScenesController.LoadSceneAsync(Scenes.Trophies);
             Engine.StepUntil(() => !ScenesController.LoadingScreen.Loading);
@@ -142,6 +144,7 @@ namespace Solitaire.Tests
 
             Assert.Equal(Scenes.Map, ScenesController.GetActiveSceneName());
             Assert.Equal(Scenes.Title, ScenesController.LastActiveScene);
+            Assert.Equal(1, activated);
         }
 
         [Fact]
@@ -156,6 +159,9 @@ namespace Solitaire.Tests
             // Where its last flight left it.
             mover.transform.localPosition = moving.DefaultFinishPosition;
             mover.SetActive(true);
+            moving.MoveTo(true);
+            EngineHost.StepSeconds(0.3f);
+            // Started over mid-flight, only the new move runs on.
             moving.MoveTo(true);
             Assert.Equal(moving.DefaultStartPosition, mover.transform.localPosition);
             EngineHost.StepSeconds(0.5f);
