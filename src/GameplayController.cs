@@ -494,13 +494,13 @@ namespace Solitaire
 
             // k walks the whole Cards list once across all sets. Each set fills the cards that
             // still need a value, continuing where the previous set stopped.
-            for (int i = 0, k = 0; i < (int)tempCardsSets; i++)
+            for (int i = 0, k = 0; i < tempCardsSets; i++)
             {
                 List<GameplayCardState> tempAllCardStates = new List<GameplayCardState>();
 
                 for (int j = 0; j < 4; j++)
                 {
-                    for (int l = 1; l <= 13; l++)
+                    for (int l = (int)CardValues.Ace; l <= (int)CardValues.King; l++)
                     {
                         if (tempExistingCardsForHandOut.ContainsKey((CardSuits)j))
                         {
@@ -536,7 +536,7 @@ namespace Solitaire
                         // Wild-deck cards and wild cards with value 0 keep what they have. A wild
                         // card on the field with a real value is given a dealt suit and value like
                         // any other card.
-                        if (!Cards[k].IsWildCard || (Cards[k].IsWildCard && Cards[k].Value > 0 && !CardsInWildDeck.Contains(Cards[k])))
+                        if (!Cards[k].IsWildCard || (Cards[k].IsWildCard && Cards[k].Value > CardValues.Joker && !CardsInWildDeck.Contains(Cards[k])))
                         {
                             Cards[k].Suit = tempAllCardStates[j].Suit;
                             Cards[k].Value = tempAllCardStates[j].Value;
@@ -591,12 +591,12 @@ namespace Solitaire
                 // Each resource is put on a distinct card from the lowest layer. The chosen entry
                 // is removed right after, so two resources never share a card. This needs at least
                 // as many lowest-layer cards as resources in the level.
-                int tempRate = UnityEngine.Random.RandomRange(0, tempMinimalLayerCardsStates.Count);
+                int tempIndex = UnityEngine.Random.RandomRange(0, tempMinimalLayerCardsStates.Count);
                 CurrencyMovingObject tempCurrencyMovingObject = GetAvailableMovingObject();
                 // tempMinimalLayerCardsStates and tempMinimalLayerCards were filled in the same
                 // order, so one index picks a matching state and card.
-                GameplayCardState tempCardState = tempMinimalLayerCardsStates[tempRate];
-                GameplayCard tempCard = tempMinimalLayerCards[tempRate];
+                GameplayCardState tempCardState = tempMinimalLayerCardsStates[tempIndex];
+                GameplayCard tempCard = tempMinimalLayerCards[tempIndex];
                 CurrencyPanel tempCurrencyPanel = GetCurrencyPanelWithType((CurrencyTypes)Level.ResourcesIDInLevel[i]);
 
                 tempMinimalLayerCardsStates.Remove(tempCardState);
@@ -752,7 +752,7 @@ namespace Solitaire
 
             int tempCompletedLevels = 0;
             int tempCompleteWorldsCount = 0;
-            int tempStarsInCurrentWorld = 0;
+            int tempThreeStarLevelsCount = 0;
 
             // Counts worlds whose levels all have 3 stars, using LevelInWorldCount levels per
             // world. A world is checked only when StarsInLevels already has enough entries to
@@ -768,7 +768,7 @@ namespace Solitaire
                         if (ProfilesController.Instance.CurrentProfile.StarsInLevels[i * Game.Instance.LevelInWorldCount + j] == 3)
                         {
                             tempCompletedLevels++;
-                            tempStarsInCurrentWorld++;
+                            tempThreeStarLevelsCount++;
                         }
                     }
                 }
@@ -787,7 +787,7 @@ namespace Solitaire
                 }
             }
 
-            if (tempStarsInCurrentWorld == Game.Instance.MaximumLevel)
+            if (tempThreeStarLevelsCount == Game.Instance.MaximumLevel)
             {
                 ProfilesController.Instance.CurrentProfile.IncreaseTrophyQuanity(TrophiesTypes.TrophiesType12, 1);
             }
@@ -909,7 +909,7 @@ namespace Solitaire
             // Taken as a whole, this branch runs only for a wild card when the wild deck holds
             // fewer than 4 cards and does not already contain it. Other cards, and wild cards that
             // do not fit, fall through to the normal collection.
-            if ((card.IsWildCard && CardsInWildDeck.Count < 4) && (!card.IsWildCard || (card.IsWildCard && CardsInWildDeck.Find(T => card == T) == null)))
+            if ((card.IsWildCard && CardsInWildDeck.Count < 4) && (!card.IsWildCard || (card.IsWildCard && CardsInWildDeck.Find(wildCard => card == wildCard) == null)))
             {
                 // The snapshot is taken before any list changes, so undo restores the state from
                 // before the wild card was taken.
@@ -1055,7 +1055,7 @@ namespace Solitaire
                 {
                     if (Effects.ContainsKey(CardEffects.RedStamp))
                     {
-                        List<GameplayCardEffect> temp = new List<GameplayCardEffect>();
+                        List<GameplayCardEffect> tempEffectsToRemove = new List<GameplayCardEffect>();
 
                         for (int i = 0; i < Effects[CardEffects.RedStamp].Count; i++)
                         {
@@ -1063,13 +1063,13 @@ namespace Solitaire
 
                             if (Effects[CardEffects.RedStamp][i].CurrentEffectParameter == 0)
                             {
-                                temp.Add(Effects[CardEffects.RedStamp][i]);
+                                tempEffectsToRemove.Add(Effects[CardEffects.RedStamp][i]);
                             }
                         }
 
-                        for (int i = 0; i < temp.Count; i++)
+                        for (int i = 0; i < tempEffectsToRemove.Count; i++)
                         {
-                            temp[i].CardOwner.RemoveEffect(null, true);
+                            tempEffectsToRemove[i].CardOwner.RemoveEffect(null, true);
                         }
 
                         if (Effects[CardEffects.RedStamp].Count == 0)
@@ -1084,7 +1084,7 @@ namespace Solitaire
                 {
                     if (Effects.ContainsKey(CardEffects.BlackStamp))
                     {
-                        List<GameplayCardEffect> temp = new List<GameplayCardEffect>();
+                        List<GameplayCardEffect> tempEffectsToRemove = new List<GameplayCardEffect>();
 
                         for (int i = 0; i < Effects[CardEffects.BlackStamp].Count; i++)
                         {
@@ -1092,13 +1092,13 @@ namespace Solitaire
 
                             if (Effects[CardEffects.BlackStamp][i].CurrentEffectParameter == 0)
                             {
-                                temp.Add(Effects[CardEffects.BlackStamp][i]);
+                                tempEffectsToRemove.Add(Effects[CardEffects.BlackStamp][i]);
                             }
                         }
 
-                        for (int i = 0; i < temp.Count; i++)
+                        for (int i = 0; i < tempEffectsToRemove.Count; i++)
                         {
-                            temp[i].CardOwner.RemoveEffect(null, true);
+                            tempEffectsToRemove[i].CardOwner.RemoveEffect(null, true);
                         }
 
                         if (Effects[CardEffects.BlackStamp].Count == 0)
@@ -1110,20 +1110,20 @@ namespace Solitaire
 
                 if (Effects.ContainsKey(CardEffects.KingChain))
                 {
-                    List<GameplayCardEffect> temp = new List<GameplayCardEffect>();
+                    List<GameplayCardEffect> tempEffectsToRemove = new List<GameplayCardEffect>();
 
                     for (int i = 0; i < Effects[CardEffects.KingChain].Count; i++)
                     {
                         // A KingChain lifts once the current combo reaches its parameter.
                         if (ComboCollected >= Effects[CardEffects.KingChain][i].EffectParameter)
                         {
-                            temp.Add(Effects[CardEffects.KingChain][i]);
+                            tempEffectsToRemove.Add(Effects[CardEffects.KingChain][i]);
                         }
                     }
 
-                    for (int i = 0; i < temp.Count; i++)
+                    for (int i = 0; i < tempEffectsToRemove.Count; i++)
                     {
-                        temp[i].CardOwner.RemoveEffect(null, true);
+                        tempEffectsToRemove[i].CardOwner.RemoveEffect(null, true);
                     }
 
                     if (Effects[CardEffects.KingChain].Count == 0)
@@ -1282,9 +1282,9 @@ namespace Solitaire
             {
                 // A CurrentCardValue of 0 means no current card yet, as at the first deal, so no
                 // candidates are gathered.
-                if (CurrentCardValue != 0)
+                if (CurrentCardValue != CardValues.Joker)
                 {
-                    List<GameplayCard> tempAllCards = new List<GameplayCard>();
+                    List<GameplayCard> tempCollectableCards = new List<GameplayCard>();
 
                     for (int i = 0; i < CardsOnThePlayingField.Count; i++)
                     {
@@ -1297,19 +1297,19 @@ namespace Solitaire
                                 // matching colour, red for RedBurning and black for BlackBurning.
                                 if ((CardsOnThePlayingField[i].Effect.Effect != CardEffects.Block && CardsOnThePlayingField[i].Effect.Effect != CardEffects.KingStamp && CardsOnThePlayingField[i].Effect.Effect != CardEffects.RedStamp && CardsOnThePlayingField[i].Effect.Effect != CardEffects.BlackStamp && CardsOnThePlayingField[i].Effect.Effect != CardEffects.KingChain && (CardsOnThePlayingField[i].Effect.Effect != CardEffects.RedBurning || (CardsOnThePlayingField[i].Effect.Effect == CardEffects.RedBurning && (CurrentCardSuit == CardSuits.Hearts || CurrentCardSuit == CardSuits.Diamonds))) && (CardsOnThePlayingField[i].Effect.Effect != CardEffects.BlackBurning || (CardsOnThePlayingField[i].Effect.Effect == CardEffects.BlackBurning && (CurrentCardSuit == CardSuits.Clubs || CurrentCardSuit == CardSuits.Spades)))))
                                 {
-                                    tempAllCards.Add(CardsOnThePlayingField[i]);
+                                    tempCollectableCards.Add(CardsOnThePlayingField[i]);
                                 }
                             }
                             else
                             {
-                                tempAllCards.Add(CardsOnThePlayingField[i]);
+                                tempCollectableCards.Add(CardsOnThePlayingField[i]);
                             }
                         }
                     }
 
-                    for (int i = 0; i < tempAllCards.Count; i++)
+                    for (int i = 0; i < tempCollectableCards.Count; i++)
                     {
-                        tempAllCards[i].Drag();
+                        tempCollectableCards[i].Drag();
                     }
                 }
 
@@ -1364,7 +1364,7 @@ namespace Solitaire
             // A card follows when its value is one above or one below, with Ace and King wrapping.
             // For example, a current King accepts a Queen or an Ace. Wild cards always follow, as
             // does any card when there is no current card (value 0).
-            if (((int)CurrentCardValue + 1 == (int)card.Value || (int)CurrentCardValue - 1 == (int)card.Value) || (CurrentCardValue == CardValues.Ace && card.Value == CardValues.King || CurrentCardValue == CardValues.King && card.Value == CardValues.Ace) || card.IsWildCard || CurrentCardValue == 0)
+            if (((int)CurrentCardValue + 1 == (int)card.Value || (int)CurrentCardValue - 1 == (int)card.Value) || (CurrentCardValue == CardValues.Ace && card.Value == CardValues.King || CurrentCardValue == CardValues.King && card.Value == CardValues.Ace) || card.IsWildCard || CurrentCardValue == CardValues.Joker)
             {
                 return true;
             }
@@ -1591,7 +1591,7 @@ namespace Solitaire
             {
                 if (Effects.ContainsKey(CardEffects.RedStamp))
                 {
-                    List<GameplayCardEffect> temp = new List<GameplayCardEffect>();
+                    List<GameplayCardEffect> tempEffectsToRemove = new List<GameplayCardEffect>();
 
                     for (int i = 0; i < Effects[CardEffects.RedStamp].Count; i++)
                     {
@@ -1599,13 +1599,13 @@ namespace Solitaire
 
                         if (Effects[CardEffects.RedStamp][i].CurrentEffectParameter == 0)
                         {
-                            temp.Add(Effects[CardEffects.RedStamp][i]);
+                            tempEffectsToRemove.Add(Effects[CardEffects.RedStamp][i]);
                         }
                     }
 
-                    for (int i = 0; i < temp.Count; i++)
+                    for (int i = 0; i < tempEffectsToRemove.Count; i++)
                     {
-                        temp[i].CardOwner.RemoveEffect(null, true);
+                        tempEffectsToRemove[i].CardOwner.RemoveEffect(null, true);
                     }
 
                     if (Effects[CardEffects.RedStamp].Count == 0)
@@ -1619,7 +1619,7 @@ namespace Solitaire
             {
                 if (Effects.ContainsKey(CardEffects.BlackStamp))
                 {
-                    List<GameplayCardEffect> temp = new List<GameplayCardEffect>();
+                    List<GameplayCardEffect> tempEffectsToRemove = new List<GameplayCardEffect>();
 
                     for (int i = 0; i < Effects[CardEffects.BlackStamp].Count; i++)
                     {
@@ -1627,13 +1627,13 @@ namespace Solitaire
 
                         if (Effects[CardEffects.BlackStamp][i].CurrentEffectParameter == 0)
                         {
-                            temp.Add(Effects[CardEffects.BlackStamp][i]);
+                            tempEffectsToRemove.Add(Effects[CardEffects.BlackStamp][i]);
                         }
                     }
 
-                    for (int i = 0; i < temp.Count; i++)
+                    for (int i = 0; i < tempEffectsToRemove.Count; i++)
                     {
-                        temp[i].CardOwner.RemoveEffect(null, true);
+                        tempEffectsToRemove[i].CardOwner.RemoveEffect(null, true);
                     }
 
                     if (Effects[CardEffects.BlackStamp].Count == 0)
@@ -1645,19 +1645,19 @@ namespace Solitaire
 
             if (Effects.ContainsKey(CardEffects.KingChain))
             {
-                List<GameplayCardEffect> temp = new List<GameplayCardEffect>();
+                List<GameplayCardEffect> tempEffectsToRemove = new List<GameplayCardEffect>();
 
                 for (int i = 0; i < Effects[CardEffects.KingChain].Count; i++)
                 {
                     if (ComboCollected >= Effects[CardEffects.KingChain][i].EffectParameter)
                     {
-                        temp.Add(Effects[CardEffects.KingChain][i]);
+                        tempEffectsToRemove.Add(Effects[CardEffects.KingChain][i]);
                     }
                 }
 
-                for (int i = 0; i < temp.Count; i++)
+                for (int i = 0; i < tempEffectsToRemove.Count; i++)
                 {
-                    temp[i].CardOwner.RemoveEffect(null, true);
+                    tempEffectsToRemove[i].CardOwner.RemoveEffect(null, true);
                 }
 
                 if (Effects[CardEffects.KingChain].Count == 0)
@@ -1739,7 +1739,7 @@ namespace Solitaire
             List<CardValues> tempAllCardValues = new List<CardValues>();
             System.Random tempRandom = new System.Random();
 
-            int tempSuitIndex = 0;
+            int tempInsertIndex = 0;
 
             // Snapshot before shuffling, so undo can return to the old layout.
             AddCardsStateToBuffer();
@@ -1787,10 +1787,10 @@ namespace Solitaire
                     tempAllCardSuits.RemoveAt(0);
                     tempAllCardValues.RemoveAt(0);
 
-                    tempSuitIndex = tempRandom.Next(tempAllCardSuits.Count);
+                    tempInsertIndex = tempRandom.Next(tempAllCardSuits.Count);
 
-                    tempAllCardSuits.Insert(tempSuitIndex, tempSuit);
-                    tempAllCardValues.Insert(tempSuitIndex, tempValue);
+                    tempAllCardSuits.Insert(tempInsertIndex, tempSuit);
+                    tempAllCardValues.Insert(tempInsertIndex, tempValue);
                 }
             }
             else
@@ -2370,9 +2370,9 @@ namespace Solitaire
         /// </summary>
         public void ResetComboMultiplier()
         {
-            double temp = Math.Round(1 + (((float)MaxComboCollected - MiniMalComboSize) / 10), 1);
+            double tempMultiplier = Math.Round(1 + (((float)MaxComboCollected - MiniMalComboSize) / 10), 1);
 
-            ComboMultiplierText.text = Math.Truncate(temp) + "." + Math.Round(Math.Abs(temp - Math.Truncate(temp)) * 10).ToString();
+            ComboMultiplierText.text = Math.Truncate(tempMultiplier) + "." + Math.Round(Math.Abs(tempMultiplier - Math.Truncate(tempMultiplier)) * 10).ToString();
         }
         /// <summary>
         /// Adds to every entry of that type, then refreshes all panel texts.
