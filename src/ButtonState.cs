@@ -213,11 +213,11 @@ namespace Solitaire
         /// </summary>
         public IEnumerator Pulsate()
         {
-            bool temp = true;
+            bool growing = true;
 
             while (true)
             {
-                if (temp)
+                if (growing)
                 {
                     // Vector3 != uses approximate equality, so MoveTowards reaching the exact
                     // target ends each phase.
@@ -227,7 +227,7 @@ namespace Solitaire
                     }
                     else
                     {
-                        temp = false;
+                        growing = false;
                     }
                 }
                 else
@@ -238,7 +238,7 @@ namespace Solitaire
                     }
                     else
                     {
-                        temp = true;
+                        growing = true;
                     }
                 }
 

@@ -25,7 +25,7 @@ namespace Solitaire
         [SerializeField]
         private float timeAWait = 0.25f;
 
-        private float timeRemaining;
+        private float timeElapsed;
 
         [Space]
         [SerializeField]
@@ -88,16 +88,16 @@ namespace Solitaire
             }
         }
 
-        public float TimeRemaining
+        public float TimeElapsed
         {
             get
             {
-                return timeRemaining;
+                return timeElapsed;
             }
 
             set
             {
-                timeRemaining = value;
+                timeElapsed = value;
             }
         }
 
@@ -185,10 +185,10 @@ namespace Solitaire
             if (Loading)
             {
                 // Если ожидание не закончилось
-                if (TimeRemaining < TimeAWait)
+                if (TimeElapsed < TimeAWait)
                 {
                     // То продолжаем отсчет ожидания
-                    TimeRemaining += Time.deltaTime;
+                    TimeElapsed += Time.deltaTime;
                 }
                 else
                 {
@@ -220,7 +220,7 @@ namespace Solitaire
         /// </summary>
         private IEnumerator ShowLoadingText()
         {
-            string temp = LoadingText.text;
+            string originalText = LoadingText.text;
 
             LoadingText.gameObject.SetActive(true);
 
@@ -237,7 +237,7 @@ namespace Solitaire
 
                 yield return new WaitForSeconds(0.37f);
                 // Restores the text captured at start so dots never accumulate across cycles.
-                LoadingText.text = temp;
+                LoadingText.text = originalText;
             }
 
             // Cleared before hiding so a later load can start a new animation.
@@ -273,7 +273,7 @@ namespace Solitaire
         {
             AnimationEvent.Invoke();
 
-            TimeRemaining = 0.0f;
+            TimeElapsed = 0.0f;
 
             AsyncLoading.allowSceneActivation = true;
             Loading = false;

@@ -93,19 +93,19 @@ namespace Solitaire
 
             if (Directory.Exists(Application.dataPath + "/Resources/Localization/" + Game.Instance.Language + "/"))
             {
-                WWW temp;
+                WWW logoRequest;
                 string path = Application.dataPath + "/Resources/Localization/" + Game.Instance.Language + "/gameLogo.png";
 
                 if (File.Exists(path))
                 {
-                    temp = new WWW("file:///" + path);
+                    logoRequest = new WWW("file:///" + path);
 
                     // Pivot is the bottom-left corner and 10 pixels per unit, so a 200 px wide
                     // texture spans 20 units.
-                    CurrentLogo = Sprite.Create(temp.texture, new Rect(0, 0, temp.texture.width, temp.texture.height), new Vector2(0.0f, 0.0f), 10.0f);
+                    CurrentLogo = Sprite.Create(logoRequest.texture, new Rect(0, 0, logoRequest.texture.width, logoRequest.texture.height), new Vector2(0.0f, 0.0f), 10.0f);
 
                     CurrentImage.sprite = CurrentLogo;
-                    temp.Dispose();
+                    logoRequest.Dispose();
                 }
             }
         }

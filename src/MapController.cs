@@ -119,8 +119,8 @@ namespace Solitaire
             yield return null;
             // Past the last level the value is MaximumLevel + 1, so 2 is subtracted to stay in the
             // last world: 201 gives (201-2)/40 = 4, not 5, which would exceed ScrollPosition.
-            int id = (ProfilesController.Instance.CurrentProfile.MaximumAvailableLevel - (ProfilesController.Instance.CurrentProfile.MaximumAvailableLevel > Game.Instance.MaximumLevel ? 2 : 1)) / Game.Instance.LevelInWorldCount;
-            ScrollRectMover.ScrollRect.content.localPosition = new Vector3(ScrollPosition[id].x, ScrollPosition[id].y);
+            int worldIndex = (ProfilesController.Instance.CurrentProfile.MaximumAvailableLevel - (ProfilesController.Instance.CurrentProfile.MaximumAvailableLevel > Game.Instance.MaximumLevel ? 2 : 1)) / Game.Instance.LevelInWorldCount;
+            ScrollRectMover.ScrollRect.content.localPosition = new Vector3(ScrollPosition[worldIndex].x, ScrollPosition[worldIndex].y);
         }
         public void SetWorldId(int WorldId)
         {
@@ -155,7 +155,7 @@ namespace Solitaire
                         // Scrolls to the first zero-star level of this world as a 1-based position
                         // inside the world.
                         ScrollPositionLevels.ScrollTo((ProfilesController.Instance.CheckingLevelsWithZeroStars(Game.Instance.LastChoosedWorld) % Game.Instance.LevelInWorldCount) + 1);
-                        StarsCountInWorld.text = GetStarsInLevel().ToString();
+                        StarsCountInWorld.text = GetStarsInWorld().ToString();
                         buttonCloseHolder.SetActive(true);
                         LevelHolder.Play("ShowHolder");
                     }
@@ -173,13 +173,13 @@ namespace Solitaire
         /// </summary>
         public void GoToLastOpenLevel()
         {
-            int GoToLastOpenLevel = 0;
+            int zeroStarLevelIndex = 0;
             for(int i = 0; i < Game.Instance.MaximumLevel / Game.Instance.LevelInWorldCount; i++)
             {
-                GoToLastOpenLevel = ProfilesController.Instance.CheckingLevelsWithZeroStars(i);
-                if(GoToLastOpenLevel >= 0)
+                zeroStarLevelIndex = ProfilesController.Instance.CheckingLevelsWithZeroStars(i);
+                if(zeroStarLevelIndex >= 0)
                 {
-                    Game.Instance.LastChoosedWorld = GoToLastOpenLevel / Game.Instance.LevelInWorldCount;
+                    Game.Instance.LastChoosedWorld = zeroStarLevelIndex / Game.Instance.LevelInWorldCount;
                     break;
                 }
             }
@@ -189,7 +189,7 @@ namespace Solitaire
             {
                 for(int i = 0; i < Levels.Count; i++)
                 {
-                    if(Levels[i].Id + Game.Instance.LevelInWorldCount * Game.Instance.LastChoosedWorld == GoToLastOpenLevel + 1)
+                    if(Levels[i].Id + Game.Instance.LevelInWorldCount * Game.Instance.LastChoosedWorld == zeroStarLevelIndex + 1)
                     {
                         Levels[i].Initialize();
                         Levels[i].RequestLoadLevel();
@@ -202,7 +202,7 @@ namespace Solitaire
         /// Sums stars for the chosen world's range; the count bound stops early when the profile
         /// has fewer entries. Returns -1 when no world is chosen.
         /// </summary>
-        int GetStarsInLevel()
+        int GetStarsInWorld()
         {
             if(Game.Instance.LastChoosedWorld < 0)
             {

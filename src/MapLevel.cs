@@ -38,31 +38,31 @@ namespace Solitaire
         public void Initialize()
         {
             // Global 1-based level, e.g. world 1 and Id 3 with 40 per world gives 43.
-            int id = (Mathf.Max(Game.Instance.LastChoosedWorld, 0) * Game.Instance.LevelInWorldCount) + Id;
-            Available = ProfilesController.Instance.CurrentProfile.MaximumAvailableLevel >= id;
+            int globalLevel = (Mathf.Max(Game.Instance.LastChoosedWorld, 0) * Game.Instance.LevelInWorldCount) + Id;
+            Available = ProfilesController.Instance.CurrentProfile.MaximumAvailableLevel >= globalLevel;
             LevelButton.enabled = Available;
             // Stars are hidden first because the same buttons are reused across worlds.
             for(int i = 0; i < StarsObjects.Count; i++) StarsObjects[i].SetActive(false);
             if(Available)
             {
                 ActiveStateImageObject.SetActive(true);
-                if(ProfilesController.Instance.CurrentProfile.MaximumAvailableLevel < id)
+                if(ProfilesController.Instance.CurrentProfile.MaximumAvailableLevel < globalLevel)
                 {
                     IdLevelText.gameObject.SetActive(false);
                     StarParentObject.SetActive(false);
                 }
                 else
                 {
-                    if(ProfilesController.Instance.CurrentProfile.MaximumAvailableLevel >= id)
+                    if(ProfilesController.Instance.CurrentProfile.MaximumAvailableLevel >= globalLevel)
                     {
                         IdLevelText.gameObject.SetActive(true);
                         IdLevelText.text = Id.ToString();
-                        // StarsInLevels is 0-based, hence id - 1; its value must not exceed
+                        // StarsInLevels is 0-based, hence globalLevel - 1; its value must not exceed
                         // StarsObjects.Count.
-                        if(ProfilesController.Instance.CurrentProfile.StarsInLevels[id - 1] > 0)
+                        if(ProfilesController.Instance.CurrentProfile.StarsInLevels[globalLevel - 1] > 0)
                         {
                             StarParentObject.SetActive(true);                   
-                            for(int i = 0; i < ProfilesController.Instance.CurrentProfile.StarsInLevels[id - 1]; i++)
+                            for(int i = 0; i < ProfilesController.Instance.CurrentProfile.StarsInLevels[globalLevel - 1]; i++)
                             {
                                 StarsObjects[i].SetActive(true);
                             }

@@ -259,11 +259,11 @@ namespace Solitaire
         /// </summary>
         public IEnumerator Pulsate()
         {
-            bool temp = true;
+            bool growing = true;
 
             while (true)
             {
-                if (temp)
+                if (growing)
                 {
                     if (gameObject.transform.localScale != new Vector3(1.1f, 1.1f, 1.1f))
                     {
@@ -271,7 +271,7 @@ namespace Solitaire
                     }
                     else
                     {
-                        temp = false;
+                        growing = false;
                     }
                 }
                 else
@@ -282,7 +282,7 @@ namespace Solitaire
                     }
                     else
                     {
-                        temp = true;
+                        growing = true;
                     }
                 }
 

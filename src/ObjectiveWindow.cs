@@ -228,11 +228,11 @@ namespace Solitaire
             // base y; e.g. a level at y 800 with base 500 gives content y -500.
             if (mapLevel != null)
             {
-                // Get current content y
-                float value = MapController.Instance.ScrollRectMover.ScrollRectBasePosition.y;
+                // Content y border
+                float yBorder = MapController.Instance.ScrollRectMover.ScrollRectBasePosition.y;
 
                 // Set content limit
-                MapController.Instance.ScrollRectMover.ScrollRect.content.localPosition = new Vector3(0f, Mathf.Clamp(-mapLevel.transform.localPosition.y, -value, value));
+                MapController.Instance.ScrollRectMover.ScrollRect.content.localPosition = new Vector3(0f, Mathf.Clamp(-mapLevel.transform.localPosition.y, -yBorder, yBorder));
             }
         }
         #endregion

@@ -108,36 +108,36 @@ namespace Solitaire
                 else
                 {
                     // Defaults to VoidDelegate if DelegateType matches no case below.
-                    System.Type tempDelegate = typeof(VoidDelegate);
+                    System.Type tempDelegateType = typeof(VoidDelegate);
 
                     switch (DelegateType)
                     {
                         case DelegatesTypes.Void:
-                            tempDelegate = typeof(VoidDelegate);
+                            tempDelegateType = typeof(VoidDelegate);
                             break;
                         case DelegatesTypes.Bool:
-                            tempDelegate = typeof(BoolDelegate);
+                            tempDelegateType = typeof(BoolDelegate);
                             break;
                         case DelegatesTypes.Int:
-                            tempDelegate = typeof(IntDelegate);
+                            tempDelegateType = typeof(IntDelegate);
                             break;
                         case DelegatesTypes.String:
-                            tempDelegate = typeof(StringDelegate);
+                            tempDelegateType = typeof(StringDelegate);
                             break;
                         case DelegatesTypes.Float:
-                            tempDelegate = typeof(FloatDelegate);
+                            tempDelegateType = typeof(FloatDelegate);
                             break;
                         case DelegatesTypes.Double:
-                            tempDelegate = typeof(DoubleDelegate);
+                            tempDelegateType = typeof(DoubleDelegate);
                             break;
                         case DelegatesTypes.Object:
-                            tempDelegate = typeof(ObjectDelegate);
+                            tempDelegateType = typeof(ObjectDelegate);
                             break;
                     }
 
                     // The method's signature must match the chosen delegate type, otherwise
                     // CreateDelegate throws.
-                    return TargetObject.GetComponent(this.ComponentName).GetType().GetMethod(this.ParameterName).CreateDelegate(tempDelegate, TargetObject.GetComponent(this.ComponentName));
+                    return TargetObject.GetComponent(this.ComponentName).GetType().GetMethod(this.ParameterName).CreateDelegate(tempDelegateType, TargetObject.GetComponent(this.ComponentName));
                 }
             }
 
