@@ -458,7 +458,7 @@ namespace Solitaire
             }
             else
             {
-                Cursor.SetCursor((Texture2D)null, new Vector2(0, 0), CursorMode.Auto);
+                Cursor.SetCursor(null, new Vector2(0, 0), CursorMode.Auto);
             }
 
             AudioController.Instance.PlaySound(AudioKey.Click1);
