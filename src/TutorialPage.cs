@@ -51,7 +51,6 @@ namespace Solitaire
             {
                 return id;
             }
-            // LevelIdToAvailable is only read here, never used by this class.
             set
             {
                 id = value;

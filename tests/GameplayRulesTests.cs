@@ -8,7 +8,7 @@ using static Solitaire.Tests.GameplayScene;
 namespace Solitaire.Tests
 {
     /// <summary>
-    /// Gameplay jobs 7-11: skills, undo, temporary effects, finishing a level, and the finish and pause windows.
+    /// Gameplay rules: skills, undo, temporary effects, finishing a level, and the finish and pause windows.
     /// </summary>
     public class GameplayRulesTests
     {

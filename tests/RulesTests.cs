@@ -8,7 +8,7 @@ using static Solitaire.Example.SceneBuilder;
 namespace Solitaire.Tests
 {
     /// <summary>
-    /// Rules, branches and error paths the jobs rest on that the job tests do not reach.
+    /// Rules, branches and error paths that the scene tests do not reach.
     /// </summary>
     public class RulesTests
     {
